@@ -1,0 +1,128 @@
+using AGXUnity;
+using agxDriveTrain;
+using agxPowerLine;
+using UnityEngine;
+
+public abstract class CombustionEngineBase : ScriptComponent
+{
+    [SerializeField]
+    protected float maxSpeed = 71f;
+    [Tooltip("Powertrain enabled gets throttle input and provides output torque")]
+    public bool PowerTrainEnabled = true;
+
+    [SerializeField]
+    protected bool allowExternalInput;
+
+    public bool IsRunning
+    {
+        get
+        {
+            return EngineRunning;
+        }
+    }
+
+    protected CombustionEngine _combustionEngine;
+
+    protected PowerLine _powerLine;
+
+    [SerializeField]
+    protected  CombustionParametersScriptableObject _parameters;
+    [SerializeField]
+    protected float _rpm;
+    [SerializeField]
+    protected double _totalFuel;
+    [SerializeField]
+    protected float _mass;
+    [SerializeField]
+    public bool IgnitionCmd = false;
+
+    public bool IgnitionEnabled;
+
+    private bool EngineRunning;
+
+    protected void Update()
+    {
+        _rpm = (float)_combustionEngine.getRPM();
+        _totalFuel += _combustionEngine.getCylinderAirMassFlow() / _combustionEngine.getAirFuelRatio() * GetSimulation().getTimeStep();
+
+        if (!EngineRunning && IgnitionEnabled && IgnitionCmd)
+        {
+            EngineRunning = true;
+            StartEngine(true);
+        }
+        if (EngineRunning && !IgnitionEnabled)
+        {
+            EngineRunning = false;
+            StartEngine(false);
+        }
+    }
+
+
+    protected void CalculateMass()
+    {
+        AGXUnity.RigidBody[] assemblyRigidBodies = gameObject.GetComponentsInChildren<AGXUnity.RigidBody>();
+        foreach (AGXUnity.RigidBody rigidBody in assemblyRigidBodies)
+        {
+            _mass += rigidBody.MassProperties.Mass.Value;
+        }
+    }
+
+    #region General methods
+    public void EngineController(bool enabler)
+    {
+        if (_combustionEngine != null)
+        {
+            _combustionEngine.setEnable(enabler);
+        }
+    }
+
+    public abstract void SetBrake(float value);
+
+    public abstract void SetThrottle(float throttle);
+
+    public abstract void SetClutch(bool enabler);
+    
+    public float GetRPM()
+    {
+        return _rpm;
+    }
+
+    public double GetTotalFuel()
+    {
+        return _totalFuel;
+    }
+
+    public float GetMaxSpeed()
+    {
+        return maxSpeed;
+    }
+
+    public float GetNormalizedSpeed()
+    {
+        return GetCurrentSpeed() / maxSpeed;
+    }
+
+    public float GetMass()
+    {
+        return _mass;
+    }
+
+    public void StartEngine(bool enable)
+    {
+        EngineController(enable);
+    }
+
+    public void StopEngine()
+    {
+        EngineController(false);
+    }
+
+    public bool IsEngineStarted()
+    {
+        return _combustionEngine.getEnable();
+    }
+
+    public abstract float GetCurrentSpeed();
+
+    #endregion
+}

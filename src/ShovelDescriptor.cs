@@ -1,0 +1,8 @@
+using AGXUnity.Model;
+using UnityEngine;
+
+[DisallowMultipleComponent]
+public class ShovelDescriptor : BaseVehicleDescriptor
+{
+    public DeformableTerrainShovel shovel;
+}

@@ -1,0 +1,141 @@
+using System;
+using TellaDor.Configuration;
+using TellaDor.Interface.Scenography;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using VehiclePhysics;
+using Zenject;
+
+namespace VehicleDynamics.ComponentBasedModel
+{
+	public class OffroadComponent : BaseVehicleComponent, IOffroad
+	{
+		public event Action<int> OnOffroad;
+
+		public event Action OnOnroad;
+
+		[Inject]
+		private void Resolve(IConfiguration configuration)
+		{
+			this._allowedSceneMaterials = configuration.GetSetting<BasicScenerySetting>().allowedGrounds;
+		}
+
+		public override void InjectDependencies(IContainer container)
+		{
+			this._vehicle = container.GetVehicleComponent<VehicleDynamics.ComponentBasedModel.Vehicle>();
+			VehicleDynamics.Components.IWheelState[] array = this._vehicle.Wheels.WheelStates();
+			this.WheelsStateList = new OffroadController.OffroadWheelState[array.Length];
+			int i = 0;
+			while (i < this.WheelsStateList.Length)
+			{
+				this.WheelsStateList[i] = new OffroadController.OffroadWheelState(array[i].wheelColName);
+				i++;
+			}
+
+			this._initialized = true;
+		}
+
+		public override void OnUpdate()
+		{
+			if (!this._initialized)
+			{
+				return;
+			}
+
+			this.CheckOffroad();
+		}
+
+		private void OnDetectedChange()
+		{
+			if (this.IsOffroad)
+			{
+				Action<int> onOffroad = this.OnOffroad;
+				if (onOffroad == null)
+				{
+					return;
+				}
+
+				onOffroad(this._numWheelsOffroad);
+				return;
+			}
+			else
+			{
+				Action onOnroad = this.OnOnroad;
+				if (onOnroad == null)
+				{
+					return;
+				}
+
+				onOnroad();
+				return;
+			}
+		}
+
+		private void CheckOffroad()
+		{
+			this._currentNumWheelsOffroad = 0;
+			VehicleDynamics.Components.IWheelState[] array = this._vehicle.Wheels.WheelStates();
+			for (int i = 0; i < array.Length; i++)
+			{
+				VehicleDynamics.Components.IWheelState wheelState = array[i];
+				if (wheelState.groundMaterial != null)
+				{
+					this.WheelsStateList[i].Allowed = false;
+					PhysicMaterial[] allowedSceneMaterials = this._allowedSceneMaterials;
+					int j = 0;
+					while (j < allowedSceneMaterials.Length)
+					{
+						if (allowedSceneMaterials[j] == wheelState.groundMaterial.physicMaterial)
+						{
+							this.WheelsStateList[i].Allowed = true;
+							break;
+						}
+						j++;
+					}
+				}
+
+				if (!this.WheelsStateList[i].Allowed)
+				{
+					this._currentNumWheelsOffroad++;
+				}
+
+				this.WheelsStateList[i].PhysicMaterial = wheelState.groundMaterial?.physicMaterial;
+			}
+
+			this.IsOffroad = (this._currentNumWheelsOffroad > 0);
+			if (this._numWheelsOffroad != this._currentNumWheelsOffroad)
+			{
+				this._numWheelsOffroad = this._currentNumWheelsOffroad;
+				this.OnDetectedChange();
+			}
+		}
+
+		public bool IsOffroad { get; private set; }
+
+		private IVehicle _vehicle;
+
+		private PhysicMaterial[] _allowedSceneMaterials;
+
+		private bool _initialized;
+
+		public OffroadController.OffroadWheelState[] WheelsStateList;
+
+		private int _numWheelsOffroad;
+
+		private int _currentNumWheelsOffroad;
+
+		public class OffroadWheelState
+		{
+			public string Name;
+
+			public bool Allowed;
+
+			public PhysicMaterial PhysicMaterial;
+
+			public OffroadWheelState(string name)
+			{
+				this.Name = name;
+			}
+		}
+	}
+}
