@@ -1,0 +1,48 @@
+// Stand-in for Unity (UnityEngine.AnimationCurve): linear between its keys, flat outside them.
+namespace UnityEngine
+{
+    public class AnimationCurve
+    {
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys;
+        }
+
+        public Keyframe[] keys { get; set; }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+        }
+
+        public float Evaluate(float time)
+        {
+            if (keys == null || keys.Length == 0)
+                return 0f;
+            if (time <= keys[0].time)
+                return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                if (time <= keys[i].time)
+                {
+                    Keyframe a = keys[i - 1];
+                    Keyframe b = keys[i];
+                    return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
+                }
+            }
+            return keys[keys.Length - 1].value;
+        }
+    }
+
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+        }
+
+        public float time;
+        public float value;
+    }
+}

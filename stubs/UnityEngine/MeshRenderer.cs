@@ -1,0 +1,7 @@
+// Stand-in for Unity (UnityEngine.MeshRenderer).
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}

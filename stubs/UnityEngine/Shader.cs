@@ -1,0 +1,13 @@
+// Stand-in for Unity (UnityEngine.Shader): only its name.
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        public Shader(string name)
+        {
+            this.name = name;
+        }
+
+        public static Shader Find(string name) => new Shader(name);
+    }
+}

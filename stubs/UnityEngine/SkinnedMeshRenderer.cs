@@ -1,0 +1,7 @@
+// Stand-in for Unity (UnityEngine.SkinnedMeshRenderer).
+namespace UnityEngine
+{
+    public class SkinnedMeshRenderer : Renderer
+    {
+    }
+}
