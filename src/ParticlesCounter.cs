@@ -33,6 +33,7 @@ public class ParticlesCounter : AGXUnity.ScriptComponent
                 if (space.getGeometry(contact.getGeometry()).getUuid().EqualWith(geometryUUID)) {
                     var particle = terrainSystem.getParticle(contact.getParticleId());
                     terrainSystem.removeParticle(particle);
+                    numOfParticles++;
                 }
             }
         }

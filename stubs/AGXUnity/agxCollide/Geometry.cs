@@ -1,0 +1,25 @@
+// Stand-in for AGX Dynamics (agxCollide.Geometry): the native side of an AGXUnity shape: uuid, name, and
+// the local transform set on it.
+namespace agxCollide
+{
+    public class Geometry
+    {
+        internal readonly AGXUnity.Collide.Shape Shape;
+        internal uint Id;
+        private readonly agx.Uuid _uuid = new agx.Uuid();
+        private agx.AffineMatrix4x4 _localTransform;
+
+        internal Geometry(AGXUnity.Collide.Shape shape)
+        {
+            Shape = shape;
+        }
+
+        public agx.Uuid getUuid() => _uuid;
+
+        public string getName() => Shape.name;
+
+        public void setLocalTransform(agx.AffineMatrix4x4 matrix) => _localTransform = matrix;
+
+        public agx.AffineMatrix4x4 getLocalTransform() => _localTransform;
+    }
+}
