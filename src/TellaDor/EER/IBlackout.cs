@@ -1,0 +1,6 @@
+namespace TellaDor.EER
+{
+    public interface IBlackout
+    {
+    }
+}

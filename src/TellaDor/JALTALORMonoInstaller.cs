@@ -1,0 +1,17 @@
+using TellaDor.SimulatorModes;
+using Zenject;
+
+namespace TellaDor
+{
+    // The framework's installer, beside the product's: the simulator mode and the TellaDor services, one binding a line.
+    public class JALTALORMonoInstaller : MonoInstaller
+    {
+        // Simulation unless set before the scene starts.
+        public static ISimulatorModes SimMode { get; set; } = new SimulatorMode(SimulatorMode.Kind.Simulation);
+
+        public override void InstallBindings()
+        {
+            Container.Bind<ISimulatorModes>().FromInstance(SimMode).AsSingle();
+        }
+    }
+}

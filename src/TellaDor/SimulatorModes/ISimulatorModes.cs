@@ -1,0 +1,11 @@
+namespace TellaDor.SimulatorModes
+{
+    public interface ISimulatorModes
+    {
+        bool IsSimulationMode();
+
+        bool IsInstructorMode();
+
+        bool IsReplayMode();
+    }
+}

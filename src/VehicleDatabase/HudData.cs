@@ -1,0 +1,7 @@
+namespace VehicleDatabase
+{
+    public class HudData
+    {
+        public bool keepGasolineAngleInBounds;
+    }
+}

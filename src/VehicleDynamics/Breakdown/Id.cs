@@ -1,0 +1,8 @@
+namespace VehicleDynamics.Breakdown
+{
+    public enum Id
+    {
+        Puncture,
+        BlowoutLeftTire
+    }
+}

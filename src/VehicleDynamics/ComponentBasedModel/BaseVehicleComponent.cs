@@ -1,0 +1,6 @@
+namespace VehicleDynamics.ComponentBasedModel
+{
+    public class BaseVehicleComponent : AlgoryxBaseVehicleComponent
+    {
+    }
+}

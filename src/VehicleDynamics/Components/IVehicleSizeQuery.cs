@@ -1,0 +1,6 @@
+namespace VehicleDynamics.Components
+{
+    public interface IVehicleSizeQuery
+    {
+    }
+}

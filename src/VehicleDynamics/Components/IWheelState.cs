@@ -1,0 +1,11 @@
+using VehiclePhysics;
+
+namespace VehicleDynamics.Components
+{
+    public interface IWheelState
+    {
+        string wheelColName { get; }
+
+        GroundMaterial groundMaterial { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics.Sensor
+{
+    public interface ISensorController
+    {
+        float DistanceTraveledInMeters { get; }
+    }
+}
