@@ -1,0 +1,221 @@
+// Issue 3: the vehicle framework (root, container, lifecycle, installer, sensors, rigid bodies).
+using System.Collections.Generic;
+using AGXUnity;
+using TellaDor;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Components;
+using VehicleDynamics.Sensor;
+using VehiclePhysics;
+using Xunit;
+using Zenject;
+
+[Collection("Scene")]
+public class Issue3FrameworkTests
+{
+    private class Part : BaseVehicleComponent, IVehicleThrotle, IWheels
+    {
+        public readonly List<string> Calls = new List<string>();
+        public IContainer Container;
+        public int Throttle;
+        [Inject] public ISimulatorModes Modes;
+
+        public override void Init() => Calls.Add("Init");
+        public override void InjectDependencies(IContainer container) { Container = container; Calls.Add("Inject"); }
+        public override void InitWithDependencies() => Calls.Add("InitWithDependencies");
+        public override void OnUpdate() => Calls.Add("OnUpdate");
+        public override void OnFixedUpdate() => Calls.Add("OnFixedUpdate");
+        public override void Shutdown() => Calls.Add("Shutdown");
+        public int GetThrotle() => Throttle;
+        public IWheelState[] WheelStates() => new IWheelState[0];
+    }
+
+    // A machine: the vehicle root (with a Vehicle Physics body and a rigidbody) and a child part.
+    private static ConfigurableVehicle Machine(out GameObject child)
+    {
+        Host.LoadScene("test_scene");
+        GameObject go = new GameObject("machine");
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<VPVehicleController>();
+        child = new GameObject("part");
+        child.transform.SetParent(go.transform, false);
+        return go.AddComponent<ConfigurableVehicle>();
+    }
+
+    [Fact]
+    public void GetterWheelsBlackoutAndBrakesServeTheMachine()
+    {
+        ConfigurableVehicle root = Machine(out GameObject child);
+        VehicleGetter getter = child.AddComponent<VehicleGetter>();
+        WheelsAGX wheels = child.AddComponent<WheelsAGX>();
+        wheels.Axles = new List<WheelsAGX.AxleAGX> { new WheelsAGX.AxleAGX { Wheels = new List<WheelsAGX.WheelAGXComponents> { new WheelsAGX.WheelAGXComponents() } } };
+        BlackoutComponent blackout = child.AddComponent<BlackoutComponent>();
+        XEBrakes brakes = child.AddComponent<XEBrakes>();
+        Host.Frame();
+
+        Assert.Same(root, getter.GetVehicleComponent<VehicleDynamics.ComponentBasedModel.Vehicle>());
+        Assert.Same(root, getter.GetVehicleComponent<VehicleDynamics.Components.IVehicle>());
+        Assert.False(wheels.Axles[0].Wheels[0].Steerable);
+        blackout.SetBlackout(true);
+        blackout.SetDash(true);
+        Assert.True(blackout.Blackout && blackout.Dash);
+        brakes.NormalizedBrake = 0.4f;
+        brakes.ParkingBrake = true;
+        brakes.Effectiveness = 0.8f;
+        Assert.Same(brakes, root.GetVehicleComponent<IXEBrakes>());
+        Assert.Equal((0.4f, true, 0.8f), (brakes.NormalizedBrake, brakes.ParkingBrake, brakes.Effectiveness));
+    }
+
+    [Fact]
+    public void RootRunsItsComponentsAndFindsThemByInterface()
+    {
+        ConfigurableVehicle root = Machine(out GameObject child);
+        Part part = child.AddComponent<Part>();
+        Host.Frames(2);
+
+        Assert.Equal(new[] { "Init", "Inject", "InitWithDependencies", "OnFixedUpdate", "OnUpdate", "OnFixedUpdate", "OnUpdate" }, part.Calls);
+        Assert.Same(root, part.Container);
+        Assert.Same(part, root.GetVehicleComponent<IVehicleThrotle>());
+        Assert.Same(part, root.GetInteriorComponent<IVehicleThrotle>());
+        Assert.Same(part, root.Wheels);
+        Assert.Same(root.GetComponent<VPVehicleController>(), root.VehicleBase);
+        Assert.Same(root, root.GetComponent<VehicleDynamics.Vehicle>());
+        Assert.Single(root.GetComponents<VehicleDynamics.ComponentBasedModel.Vehicle>());
+        Object.Destroy(root.gameObject);
+        Assert.Equal("Shutdown", part.Calls[^1]);
+    }
+
+    [Fact]
+    public void OdometerAddsDistanceAndTheControllerGivesIt()
+    {
+        ConfigurableVehicle root = Machine(out GameObject child);
+        SensorController sensors = child.AddComponent<SensorController>();
+        root.VehicleBase.speed = -5f;
+        Host.Play(1f);
+
+        Assert.Equal(5f, sensors.odometer.meters, 3);
+        Assert.Equal(0.005f, sensors.odometer.kilometers, 5);
+        Assert.Equal(sensors.odometer.meters, sensors.DistanceTraveledInMeters);
+        Assert.Same(sensors, root.GetVehicleComponent<ISensorController>());
+    }
+
+    [Fact]
+    public void AccelerometerGivesFilteredAccelerationInTheVehicleFrameInG()
+    {
+        ConfigurableVehicle root = Machine(out GameObject child);
+        SensorController sensors = child.AddComponent<SensorController>();
+        sensors.accelerometer.deadzoneThreshold = 0.5f;
+        root.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Rigidbody body = root.GetComponent<Rigidbody>();
+        for (int step = 1; step <= 5; step++)
+        {
+            body.velocity = new Vector3(4.9035f, 0.2f, 0f) * (step * 0.02f);
+            Host.Frame();
+        }
+
+        Accelerometer accelerometer = sensors.accelerometer;
+        Assert.Equal(4.9035f, accelerometer.localAcceleration.z, 2);
+        Assert.Equal(0.5f, accelerometer.accelerationNormalized.z, 3);
+        Assert.Equal(0f, accelerometer.accelerationNormalized.y);
+        Assert.Equal(0.2f / 9.807f, accelerometer.LocalAccelerationNormalized.y, 3);
+    }
+
+    [Fact]
+    public void BrakeInMovementAndEngineIdleReadTheVehicle()
+    {
+        ConfigurableVehicle root = Machine(out GameObject child);
+        Part part = child.AddComponent<Part>();
+        SensorController sensors = child.AddComponent<SensorController>();
+        VehicleBase body = root.VehicleBase;
+        body.data.Set(Channel.Input, InputData.Brake, 1);
+        body.data.Set(Channel.Vehicle, VehicleData.EngineWorking, 1);
+        body.speed = 2f;
+        Host.Frame();
+        Assert.True(sensors.brakeInMovement.brakeInMov);
+        Assert.True(sensors.engineIdle.hasIntertia && !sensors.engineIdle.isIdling);
+
+        body.speed = 0.5f;
+        Host.Frame();
+        Assert.False(sensors.brakeInMovement.brakeInMov);
+        Assert.True(sensors.engineIdle.isIdling && !sensors.engineIdle.hasIntertia);
+
+        part.Throttle = 1;
+        body.data.Set(Channel.Input, InputData.Brake, 0);
+        body.speed = 3f;
+        Host.Frame();
+        Assert.False(sensors.brakeInMovement.brakeInMov || sensors.engineIdle.isIdling || sensors.engineIdle.hasIntertia);
+    }
+
+    [Fact]
+    public void AlgoryxRigidbodySpeedTranslateAndCollisions()
+    {
+        Host.LoadScene("test_scene");
+        GameObject fake = new GameObject("fake vehicle");
+        RigidBody chassis = new GameObject("chassis").AddComponent<RigidBody>();
+        RigidBody arm = new GameObject("arm").AddComponent<RigidBody>();
+        chassis.transform.SetParent(fake.transform, false);
+        arm.transform.SetParent(fake.transform, false);
+        arm.transform.localPosition = new Vector3(0f, 2f, 0f);
+        Host.Frame();
+        AlgoryxVehicleRigidbody rigidbody = new AlgoryxVehicleRigidbody(chassis.transform);
+
+        chassis.Native.moveTo(new agx.Vec3(3, 4, 0), new agx.Quat(0, 0, 0, 1), 1.0);
+        Assert.Equal(5f, rigidbody.SpeedInMeterPerSecond(), 4);
+        Assert.Equal(18f, rigidbody.SpeedInKilometersPerHour());
+
+        rigidbody.Translate(new Vector3(10f, 0f, 0f), Quaternion.identity);
+        Assert.Equal(new Vector3(10f, 0f, 0f), fake.transform.position);
+        agx.Vec3 armAt = arm.Native.getPosition();
+        Assert.Equal((-10.0, 2.0, 0.0), (armAt.x(), armAt.y(), armAt.z()));
+
+        Tags[] seen = null;
+        rigidbody.OnAlgoryxCollision += (contact, tags) => seen = tags;
+        rigidbody.NotifyCollision(null, new[] { Tags.AGXBucketProp });
+        Assert.Equal(new[] { Tags.AGXBucketProp }, seen);
+        Assert.Equal(0f, new BasicVehicleRigidbody().SpeedInMeterPerSecond());
+        Assert.Equal(4, new BasicVehicleSizeQuery().GetWorldCorners().Length);
+    }
+
+    [Fact]
+    public void InstallerBindsSimModeSimulationUnlessSet()
+    {
+        Host.LoadScene("test_scene");
+        Part part = new GameObject("part").AddComponent<Part>();
+        SceneContext context = new GameObject("context").AddComponent<SceneContext>();
+        context.Installers.Add(context.gameObject.AddComponent<JALTALORMonoInstaller>());
+        context.Run();
+
+        Assert.True(part.Modes.IsSimulationMode() && !part.Modes.IsInstructorMode() && !part.Modes.IsReplayMode());
+        Assert.Same(JALTALORMonoInstaller.SimMode, part.Modes);
+    }
+
+    [Fact]
+    public void BreakdownControllerRaisesBrokenDownAndRepaired()
+    {
+        Host.LoadScene("test_scene");
+        BreakdownController controller = new GameObject("machine").AddComponent<BreakdownController>();
+        List<string> seen = new List<string>();
+        controller.OnBrokendown += b => seen.Add("broken " + b.Id);
+        controller.OnRepaired += b => seen.Add("repaired " + b.Id);
+        Breakdown puncture = new Breakdown(Id.Puncture);
+        controller.Repair(puncture);
+        controller.SetBreakdown(puncture);
+        controller.Repair(puncture);
+
+        Assert.Equal(new[] { "broken Puncture", "repaired Puncture" }, seen);
+    }
+
+    [Fact]
+    public void ObjectUtilSeesADestroyedObjectAsNull()
+    {
+        Host.LoadScene("test_scene");
+        GameObject go = new GameObject("gone");
+        object asObject = go;
+        Assert.True(asObject.IsNotNull());
+        Object.Destroy(go);
+        Assert.True(ObjectUtil.IsNull(asObject) && ObjectUtil.IsNull(null));
+    }
+}
