@@ -1,3 +1,5 @@
+using TellaDor.Services;
+using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using Zenject;
 
@@ -12,6 +14,8 @@ namespace TellaDor
         public override void InstallBindings()
         {
             Container.Bind<ISimulatorModes>().FromInstance(SimMode).AsSingle();
+            Container.Bind<ITelemetryService>().To<TelemetryService>().AsSingle();
+            Container.Bind<ICoroutineService>().To<CoroutineService>().AsSingle();
         }
     }
 }

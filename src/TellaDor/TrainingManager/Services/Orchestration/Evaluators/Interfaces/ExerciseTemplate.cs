@@ -1,0 +1,7 @@
+namespace TellaDor.TrainingManager.Services.Orchestration.Evaluators.Interfaces
+{
+    public class ExerciseTemplate
+    {
+        public TrainingManagerExercise TrainingManagerExercise;
+    }
+}
