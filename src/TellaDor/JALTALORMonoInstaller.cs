@@ -1,3 +1,4 @@
+using TellaDor.Services.Bus;
 using TellaDor.SimulatorModes;
 using Zenject;
 
@@ -12,6 +13,7 @@ namespace TellaDor
         public override void InstallBindings()
         {
             Container.Bind<ISimulatorModes>().FromInstance(SimMode).AsSingle();
+            Container.Bind<IDataBusService>().To<DataBusService>().AsSingle();
         }
     }
 }

@@ -1,7 +1,9 @@
+using TellaDor.Services.Bus;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
 using VehicleDynamics.Components;
 using VehiclePhysics;
+using Zenject;
 
 namespace VehicleDynamics
 {
@@ -10,6 +12,11 @@ namespace VehicleDynamics
     public class Vehicle : MonoBehaviour, Components.IVehicle, IContainer
     {
         private IVehicleComponent[] _components = new IVehicleComponent[0];
+
+        [Inject(Optional = true)]
+        private IDataBusService _bus;
+
+        private BusWriters _writers;
 
         public VehicleBase VehicleBase => GetComponentInChildren<VehicleBase>();
 
@@ -41,12 +48,14 @@ namespace VehicleDynamics
                 component.InjectDependencies(this);
             foreach (IVehicleComponent component in _components)
                 component.InitWithDependencies();
+            _writers = new BusWriters(_bus, this);
         }
 
         private void Update()
         {
             foreach (IVehicleComponent component in _components)
                 component.OnUpdate();
+            _writers?.Write();
         }
 
         private void FixedUpdate()
@@ -59,6 +68,7 @@ namespace VehicleDynamics
         {
             foreach (IVehicleComponent component in _components)
                 component.Shutdown();
+            _writers?.Dispose();
         }
 
         #endregion

@@ -4,5 +4,9 @@ namespace VehiclePhysics
     public static class InputData
     {
         public const int Brake = 2;
+        public const int Clutch = 4;
+        public const int ManualGear = 5;
+        public const int AutomaticGear = 6;
+        public const int GearShift = 7;
     }
 }

@@ -4,5 +4,7 @@ namespace VehiclePhysics
     public static class VehicleData
     {
         public const int EngineWorking = 0;
+        public const int GearboxGear = 1;
+        public const int GearboxShifting = 2;
     }
 }

@@ -5,7 +5,7 @@ using VehiclePhysics;
 namespace VehicleDynamics.Sensor
 {
     [Serializable]
-    public class Accelerometer : ISensor, IVehiclePhysicsReliant
+    public class Accelerometer : ISensor, IVehiclePhysicsReliant, IAccelerometer
     {
 
         Rigidbody rb;
@@ -17,10 +17,17 @@ namespace VehicleDynamics.Sensor
         public Vector3Smoothing noiseFilter;
         public float deadzoneThreshold;
         public bool doFilterNoise = true;
+        public float highAccelerationThreshold = 2f * G_1;
 
         const float G_1 = 9.807f;
         Vector3 noiseFilteredAcceleration = Vector3.zero;
         private VehicleBase _vehicleBase;
+        private float _collisionAccelerationSum;
+        private int _collisionCount;
+
+        public event Action<float> OnHighAcceleration;
+        public Vector3 Acceleration => localAcceleration;
+        public float CollisionAccelerationAverage { get; private set; }
 
         #region Ispection
         private Vector3 _localAccelerationNormalized;
@@ -30,6 +37,7 @@ namespace VehicleDynamics.Sensor
         public void Sample()
         {
             SampleAcceleration();
+            CheckHighAcceleration();
             if (doFilterNoise)
             {
                 FilterNoise();
@@ -49,6 +57,17 @@ namespace VehicleDynamics.Sensor
             localAcceleration = (newVelocity - lastVelocity) / Time.deltaTime;
             localAcceleration = _vehicleBase.transform.InverseTransformDirection( localAcceleration );               
             lastVelocity = newVelocity;
+        }
+
+        // Accelerations over the threshold count as collisions.
+        void CheckHighAcceleration()
+        {
+            float magnitude = localAcceleration.magnitude;
+            if (magnitude <= highAccelerationThreshold)
+                return;
+            _collisionAccelerationSum += magnitude;
+            CollisionAccelerationAverage = _collisionAccelerationSum / ++_collisionCount;
+            OnHighAcceleration?.Invoke(magnitude);
         }
 
         void FilterNoise()

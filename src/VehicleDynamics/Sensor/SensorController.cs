@@ -32,6 +32,12 @@ namespace VehicleDynamics.Sensor
             }
         }
 
+        // The sensors are parts of this component.
+        public override T[] GetVehicleComponents<T>()
+        {
+            return base.GetVehicleComponents<T>().Concat(_sensors.OfType<T>()).ToArray();
+        }
+
         public override void OnFixedUpdate()
         {
             foreach (ISensor sensor in _sensors)
