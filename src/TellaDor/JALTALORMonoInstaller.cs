@@ -1,4 +1,6 @@
+using TellaDor.Services;
 using TellaDor.SimulatorModes;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor
@@ -12,6 +14,8 @@ namespace TellaDor
         public override void InstallBindings()
         {
             Container.Bind<ISimulatorModes>().FromInstance(SimMode).AsSingle();
+            Container.Bind<IContextService>().To<ContextService>().AsSingle();
+            Container.Bind<IVehicleService>().To<VehicleService>().AsSingle();
         }
     }
 }

@@ -17,5 +17,7 @@ namespace VehicleDynamics
         event Action OnCompletedSpawn;
 
         void SubscribeVehicleReady(Action callback);
+
+        void SpawnMainVehicle(int vehicleId);
     }
 }

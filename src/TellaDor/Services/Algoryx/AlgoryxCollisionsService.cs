@@ -1,0 +1,10 @@
+namespace TellaDor.Services.Algoryx
+{
+    public interface IAlgoryxCollisionsService
+    {
+    }
+
+    public class AlgoryxCollisionsService : IAlgoryxCollisionsService
+    {
+    }
+}

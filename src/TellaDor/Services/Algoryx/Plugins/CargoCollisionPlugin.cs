@@ -1,0 +1,10 @@
+namespace TellaDor.Services.Algoryx.Plugins
+{
+    public interface ICargoCollisionPlugin
+    {
+    }
+
+    public class CargoCollisionPlugin : ICargoCollisionPlugin
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace TellaDor.Services
+{
+    public interface IContextService
+    {
+        T GetVariableValue<T>(string name);
+    }
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin
+{
+    public interface IAlgoryxSimulationPlugin
+    {
+    }
+
+    public class AlgoryxSimulationPlugin : IAlgoryxSimulationPlugin
+    {
+    }
+}

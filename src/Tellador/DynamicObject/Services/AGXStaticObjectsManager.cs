@@ -1,0 +1,10 @@
+namespace Tellador.DynamicObject.Services
+{
+    public interface IAGXStaticObjectsManager
+    {
+    }
+
+    public class AGXStaticObjectsManager : IAGXStaticObjectsManager
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Tellador.DynamicObject.Services
+{
+    public interface ICargoIsTranslatedBetweenZonesModule
+    {
+    }
+
+    public class CargoIsTranslatedBetweenZonesModule : MonoBehaviour, ICargoIsTranslatedBetweenZonesModule
+    {
+    }
+}

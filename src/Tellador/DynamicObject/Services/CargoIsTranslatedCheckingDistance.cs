@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Tellador.DynamicObject.Services
+{
+    public interface ICargoIsTranslatedCheckingDistance
+    {
+    }
+
+    public class CargoIsTranslatedCheckingDistance : MonoBehaviour, ICargoIsTranslatedCheckingDistance
+    {
+    }
+}

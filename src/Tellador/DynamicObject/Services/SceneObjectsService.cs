@@ -1,0 +1,10 @@
+namespace Tellador.DynamicObject.Services
+{
+    public interface ISceneObjectsService
+    {
+    }
+
+    public class SceneObjectsService : ISceneObjectsService
+    {
+    }
+}

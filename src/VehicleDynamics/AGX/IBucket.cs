@@ -1,0 +1,9 @@
+namespace VehicleDynamics.AGX
+{
+    /// <summary>
+    /// A machine's bucket controller.
+    /// </summary>
+    public interface IBucket
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IGearboxExcavator
+    {
+        void Initialize();
+        float GetCustomRPMs();
+    }
+}

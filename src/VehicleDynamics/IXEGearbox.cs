@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface IXEGearbox : IGearbox
+    {
+        void Initialize();
+        void ClutchPressed();
+        void ClutchReleased();
+    }
+}
