@@ -39,7 +39,7 @@ public class WheelLoaderDriveTrain : CombustionEngineBase
 
     private void FixedUpdate()
     {
-        SetThrottle(PowerTrainEnabled ? _throttle.NormalizedThrottle : 0f);
+        SetThrottle(_throttle.NormalizedThrottle);
         SetBrake(_brakes.ParkingBrake ? 1f : _brakes.NormalizedBrake);
     }
 
@@ -50,7 +50,7 @@ public class WheelLoaderDriveTrain : CombustionEngineBase
 
     public override void SetThrottle(float throttle)
     {
-        _combustionEngine.setThrottle(throttle);
+        _combustionEngine.setThrottle(PowerTrainEnabled ? throttle : 0f);
     }
 
     // Pressing the clutch pedal disengages the gearbox's clutch; releasing it engages it again unless in neutral.

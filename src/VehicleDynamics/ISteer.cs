@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// A machine's steering.
+    /// </summary>
+    public interface ISteer
+    {
+    }
+}
