@@ -1,5 +1,7 @@
+using TellaDor.Services;
 using TellaDor.Services.Bus;
 using TellaDor.SimulatorModes;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor
@@ -13,6 +15,8 @@ namespace TellaDor
         public override void InstallBindings()
         {
             Container.Bind<ISimulatorModes>().FromInstance(SimMode).AsSingle();
+            Container.Bind<IContextService>().To<ContextService>().AsSingle();
+            Container.Bind<IVehicleService>().To<VehicleService>().AsSingle();
             Container.Bind<IDataBusService>().To<DataBusService>().AsSingle();
         }
     }
