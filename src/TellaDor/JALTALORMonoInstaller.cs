@@ -1,5 +1,7 @@
+using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Bus;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using Zenject;
@@ -18,6 +20,9 @@ namespace TellaDor
             Container.Bind<IContextService>().To<ContextService>().AsSingle();
             Container.Bind<IVehicleService>().To<VehicleService>().AsSingle();
             Container.Bind<IDataBusService>().To<DataBusService>().AsSingle();
+            Container.Bind<IConfiguration>().To<SceneSettings>().AsSingle();
+            Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
+            Container.Bind<IPhysicEnvironmentService>().To<PhysicEnvironmentService>().AsSingle();
         }
     }
 }

@@ -4,5 +4,9 @@ namespace VehiclePhysics
     public class WheelState
     {
         public WheelHit hit;
+
+        public VPWheelCollider wheelCol;
+
+        public GroundMaterial groundMaterial;
     }
 }

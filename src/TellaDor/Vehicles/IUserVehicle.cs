@@ -7,6 +7,8 @@ namespace TellaDor.Vehicles
     {
         IBreakdownController BreakdownController { get; }
 
+        Perception.IVehiclePerceptionController PerceptionController { get; }
+
         T GetComponentInVehicle<T>();
     }
 }

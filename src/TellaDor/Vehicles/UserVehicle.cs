@@ -1,3 +1,4 @@
+using Perception;
 using UnityEngine;
 using VehicleDatabase;
 using VehicleDynamics.Breakdown;
@@ -12,6 +13,8 @@ namespace TellaDor.Vehicles
         public HudData hudData = new HudData();
 
         public IBreakdownController BreakdownController => GetComponentInVehicle<IBreakdownController>();
+
+        public IVehiclePerceptionController PerceptionController => GetComponentInVehicle<IVehiclePerceptionController>();
 
         public T GetComponentInVehicle<T>()
         {

@@ -1,0 +1,9 @@
+using System;
+
+namespace Perception
+{
+    public interface IVehiclePerceptionController
+    {
+        event Action<bool> OnCeilingChanged;
+    }
+}

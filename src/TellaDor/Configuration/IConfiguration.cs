@@ -1,0 +1,7 @@
+namespace TellaDor.Configuration
+{
+    public interface IConfiguration
+    {
+        T GetSetting<T>();
+    }
+}

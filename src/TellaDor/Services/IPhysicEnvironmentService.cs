@@ -1,0 +1,7 @@
+namespace TellaDor.Services
+{
+    public interface IPhysicEnvironmentService
+    {
+        void UpdatePhysicMaterialWithPressureTire(string tirePressureType);
+    }
+}
