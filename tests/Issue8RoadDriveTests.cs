@@ -173,7 +173,6 @@ public class Issue8RoadDriveTests
         rigidbody.mass = 2f;
         Kickstand kickstand = body.gameObject.AddComponent<Kickstand>();
         ManeuverController maneuver = body.gameObject.AddComponent<ManeuverController>();
-        maneuver.SetVehicle(body.GetComponent<Vehicle>());
         maneuver.SetInput(0.5f);
 
         body.speed = -0.5f;
@@ -203,7 +202,6 @@ public class Issue8RoadDriveTests
         drum.transform.SetParent(body.transform);
         body.gameObject.AddComponent<MixerDescriptor>().mixerObj = drum;
         MixerController mixer = body.gameObject.AddComponent<MixerController>();
-        mixer.SetVehiclePhysics(body);
 
         mixer.SetMixerOn(true);
         Host.Play(0.5f);

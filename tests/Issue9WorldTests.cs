@@ -160,7 +160,6 @@ public class Issue9WorldTests
         GameObject pickup = Spawn();
         OffroadComponent component = pickup.GetComponent<OffroadComponent>();
         OffroadController controller = pickup.GetComponent<OffroadController>();
-        controller.SetVehicle(pickup.GetComponent<VehicleDynamics.Vehicle>());
         string events = "";
         component.OnOffroad += n => events += "off" + n;
         component.OnOnroad += () => events += "on";

@@ -6,7 +6,7 @@ using Zenject;
 
 namespace VehicleDynamics
 {
-    public class OffroadController : MonoBehaviour, IOffroad
+    public class OffroadController : MonoBehaviour, IOffroad, IVehicleReliant
     {
         private VehicleDynamics.Components.IVehicle query;
 

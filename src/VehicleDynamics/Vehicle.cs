@@ -41,6 +41,10 @@ namespace VehicleDynamics
 
         private void Start()
         {
+            foreach (IVehicleReliant reliant in GetComponentsInChildren<IVehicleReliant>())
+                reliant.SetVehicle(this);
+            foreach (IVehiclePhysicsReliant reliant in GetComponentsInChildren<IVehiclePhysicsReliant>())
+                reliant.SetVehiclePhysics(VehicleBase);
             _components = GetComponentsInChildren<IVehicleComponent>();
             foreach (IVehicleComponent component in _components)
                 component.Init();
