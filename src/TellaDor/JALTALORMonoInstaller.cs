@@ -1,6 +1,11 @@
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Bus;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor
@@ -16,6 +21,12 @@ namespace TellaDor
             Container.Bind<ISimulatorModes>().FromInstance(SimMode).AsSingle();
             Container.Bind<ITelemetryService>().To<TelemetryService>().AsSingle();
             Container.Bind<ICoroutineService>().To<CoroutineService>().AsSingle();
+            Container.Bind<IContextService>().To<ContextService>().AsSingle();
+            Container.Bind<IVehicleService>().To<VehicleService>().AsSingle();
+            Container.Bind<IDataBusService>().To<DataBusService>().AsSingle();
+            Container.Bind<IConfiguration>().To<SceneSettings>().AsSingle();
+            Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
+            Container.Bind<IPhysicEnvironmentService>().To<PhysicEnvironmentService>().AsSingle();
         }
     }
 }
