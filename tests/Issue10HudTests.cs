@@ -1,12 +1,12 @@
 // Issue 10's HUD panels: a screen initialises each panel with its descriptor; telemetry values are set before frames are played.
 using System;
 using System.Linq;
-using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services.Telemetry;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using VehicleDynamics;
 using Xunit;
 using Zenject;
 using static TellaDor.Services.Telemetry.TelemetryId;
@@ -16,19 +16,21 @@ public class Issue10HudTests
 {
     private ITelemetryService _telemetry;
 
+    private DiContainer _container;
+
+    // The example's scene context, then a screen holding the panel and its descriptor, injected through the context.
     private TDescriptor Panel<TPanel, TDescriptor>(Action<TDescriptor> describe, params (TelemetryId, float)[] values)
         where TPanel : GenericPanelHandlerPI where TDescriptor : AbstractHComponentDescriptor
     {
-        Host.LoadScene("test_scene");
+        _container = Issue4WheelLoaderTests.Scene("test_scene").Container;
+        GameObject screen = new GameObject("Screen", typeof(HScreen));
         GameObject panel = new GameObject("Panel");
-        panel.transform.SetParent(new GameObject("Screen", typeof(HScreen)).transform);
+        panel.transform.SetParent(screen.transform);
         TDescriptor descriptor = panel.AddComponent<TDescriptor>();
         describe(descriptor);
         panel.AddComponent<TPanel>();
-        SceneContext context = new GameObject("Context").AddComponent<SceneContext>();
-        context.Installers.Add(context.gameObject.AddComponent<JALTALORMonoInstaller>());
-        context.Run();
-        _telemetry = context.Container.Resolve<ITelemetryService>();
+        _container.InjectGameObject(screen);
+        _telemetry = _container.Resolve<ITelemetryService>();
         Set(values);
         return descriptor;
     }
@@ -131,5 +133,33 @@ public class Issue10HudTests
         Set((AutoRetarderMode, 0));
         Host.Frame();
         Assert.Equal("OFF", d.autoRetarderText.text);
+    }
+
+    [Fact]
+    public void TransmTempNeedleTurnsTowardsTheOilTemperatureWhileTheEngineRunsInBoundsOrReversed()
+    {
+        HDES_PI_DP_TransmTemp d = Panel<HCOM_PI_DP_TransmTemp, HDES_PI_DP_TransmTemp>(x =>
+        {
+            x.transmTempNeedle = new AbstractHComponentDescriptor.Needle { Pivot = new GameObject("Pivot").transform, MaxValue = 120f, MaxAngle = 270f };
+        }, (IgnitionKey, 0), (EngineRunning, 0));
+        IVehicleService vehicles = _container.Resolve<IVehicleService>();
+        vehicles.SpawnMainVehicle(0);
+        Transform pivot = d.transmTempNeedle.Pivot;
+        Host.Frame();
+        Set((TransmissionOilTemperature, 90f));
+        Host.Frames(5);
+        Assert.Equal(0f, pivot.localEulerAngles.z);
+        vehicles.RemoteStaticInfo.HudData.keepGasolineAngleInBounds = true;
+        Set((EngineRunning, 1));
+        Host.Frame();
+        Assert.InRange(pivot.localEulerAngles.z, 202.6f, 359f);
+        Host.Play(3f);
+        Assert.Equal(202.5f, pivot.localEulerAngles.z, 0.15f);
+        vehicles.RemoteStaticInfo.HudData.keepGasolineAngleInBounds = false;
+        Set((TransmissionOilTemperature, 30f));
+        Host.Frame();
+        Assert.InRange(pivot.localEulerAngles.z, 67.6f, 202.4f);
+        Host.Play(3f);
+        Assert.Equal(67.5f, pivot.localEulerAngles.z, 0.15f);
     }
 }

@@ -1,7 +1,6 @@
-using TellaDor.Services;
-using TellaDor.Services.Telemetry;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Telemetry;
 using TellaDor.Services.Bus;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.SimulatorModes;
