@@ -29,7 +29,8 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
             return;
         }
 
-        _nextSend += 1f / sendRate;
+        float interval = 1f / sendRate;
+        _nextSend = Time.time - _nextSend > interval ? Time.time + interval : _nextSend + interval;
         NetUpdate();
     }
 

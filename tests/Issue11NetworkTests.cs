@@ -1,0 +1,98 @@
+// Issue 11's jobs: AGX wheel sync on the machine with authority and on a client copy, the network physics
+// manager on a remote copy, and the training manager's AGX asset step, with frames played by the Unity stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AGXUnity;
+using UnityEngine;
+using UnityEngine.Networking;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using Xunit;
+using Zenject;
+
+[Collection("Scene")]
+public class Issue11NetworkTests
+{
+    private DiContainer _container;
+
+    // Records what each send streams: the wheels' angles.
+    private class RecordingWheelSync : AGXWheelSync
+    {
+        public readonly List<float[]> Sent = new List<float[]>();
+
+        protected override void SendWheels(float timeStamp)
+        {
+            Sent.Add(wheels.Select(w => w.AngSpeedConstraint.GetCurrentAngle()).ToArray());
+            base.SendWheels(timeStamp);
+        }
+    }
+
+    // The wheel loader made by the factory, before its first frame.
+    private GameObject Loader(bool hasAuthority = true)
+    {
+        _container = Issue4WheelLoaderTests.Scene("test_scene").Container;
+        IVehicleService service = _container.Resolve<IVehicleService>();
+        service.SpawnMainVehicle(0);
+        GameObject loader = ((Component)service.MainVehicle).gameObject;
+        loader.GetComponent<NetworkIdentity>().hasAuthority = hasAuthority;
+        return loader;
+    }
+
+    private static T Part<T>(GameObject machine, string name) where T : Component => machine.transform.Find(name).GetComponent<T>();
+
+    // The graphic wheel's turn about its axle, in radians.
+    private static float Turn(Transform wheel) => 2f * Mathf.Atan2(wheel.localRotation.x, wheel.localRotation.w);
+
+    [Fact]
+    public void WheelSyncSendsEachWheelsAngleAtTheSendRateFromTheMachineWithAuthority()
+    {
+        GameObject loader = Loader();
+        RecordingWheelSync sync = loader.AddComponent<RecordingWheelSync>();
+        _container.Inject(sync);
+        Part<TargetSpeedController>(loader, "Wheel1Hinge").Speed = 1f;
+        Host.Play(1f);
+        Assert.Equal(7, sync.Sent.Count);
+        Assert.Equal(Enumerable.Range(0, 4).Select(i => Part<Constraint>(loader, "Wheel" + i + "Hinge")), sync.wheels.Select(w => w.AngSpeedConstraint));
+        Assert.All(sync.Sent, angles => Assert.Equal(new[] { 0f, 0f }, new[] { angles[0], angles[2] }));
+        Assert.True(sync.Sent.Zip(sync.Sent.Skip(1), (a, b) => b[1] - a[1]).All(step => step > 0.15f && step < 0.19f));
+        Assert.Equal(Quaternion.identity, loader.transform.Find("Wheel1Graphic").localRotation);
+    }
+
+    [Fact]
+    public void WheelSyncInterpolatesTwoPackagesOntoTheGraphicWheelsOfAClientAndRestartsOnPackagesTooFarApart()
+    {
+        GameObject loader = Loader(false);
+        Constraint hinge = Part<Constraint>(loader, "Wheel0Hinge");
+        TargetSpeedController motor = hinge.GetComponent<TargetSpeedController>();
+        Transform graphic = loader.transform.Find("Wheel0Graphic");
+        motor.Speed = 1f;
+        Host.Play(1f);
+        Assert.InRange(Turn(graphic), 0.1f, hinge.GetCurrentAngle() - 0.3f);
+        motor.Speed = 0f;
+        Host.Play(1f);
+        Assert.Equal(hinge.GetCurrentAngle(), Turn(graphic), 3);
+        // Packages too far apart (one physics step in 0.6 s): the interpolation restarts on the newest two, so the
+        // graphic wheel shows the step before, not a blend with older packages.
+        Time.fixedDeltaTime = 0.6f;
+        motor.Speed = 1f;
+        Host.Play(1.3f);
+        Assert.Equal(hinge.GetCurrentAngle() - 0.6f, Turn(graphic), 3);
+    }
+
+    [Fact]
+    public void NetworkPhysicsManagerTurnsThePhysicsOfTheRemoteCopysPhysicsPiecesOff()
+    {
+        GameObject loader = Loader(false);
+        GameObject vpp = new GameObject("VPP", typeof(VPPIntegration));
+        vpp.transform.SetParent(loader.transform);
+        Rigidbody body = vpp.AddComponent<Rigidbody>();
+        _container.Resolve<INetworkPhysicsManager>().ConfigureRemoteVehicle(loader);
+        Assert.False(Part<AGXUnity.RigidBody>(loader, "Chassis").enabled || Part<TargetSpeedController>(loader, "SteerHinge").enabled);
+        Assert.True(body.isKinematic);
+        Assert.True(loader.GetComponent<WheelLoaderController>().enabled);
+        Part<TargetSpeedController>(loader, "Wheel0Hinge").Speed = 1f;
+        Host.Frames(5);
+        Assert.Equal(0f, Part<Constraint>(loader, "Wheel0Hinge").GetCurrentAngle());
+    }
+}
