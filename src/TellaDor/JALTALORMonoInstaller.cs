@@ -20,6 +20,7 @@ namespace TellaDor
             Container.Bind<ISimulatorModes>().FromInstance(SimMode).AsSingle();
             Container.Bind<ITelemetryService>().To<TelemetryService>().AsSingle();
             Container.Bind<ICoroutineService>().To<CoroutineService>().AsSingle();
+            Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind<IContextService>().To<ContextService>().AsSingle();
             Container.Bind<IVehicleService>().To<VehicleService>().AsSingle();
             Container.Bind<IDataBusService>().To<DataBusService>().AsSingle();
