@@ -54,6 +54,18 @@ public class BuckektArea : ScriptComponent
         _initialized = true;
     }
     
+    public void CheckParticlesCollisions(agxCollide.Space space, agx.Physics.ParticleGeometryContact contact)
+    {
+        if (_initialized && !bucketManager.IsFull() && space.getGeometry(contact.getGeometry()).getUuid().EqualWith(geometryUUID))
+        {
+            var terrainSystem = bucketManager.terrain.Native.getSoilSimulationInterface().getGranularBodySystem();
+            if (terrainSystem.removeParticle(terrainSystem.getParticle(contact.getParticleId())))
+            {
+                RequestAddParticle();
+            }
+        }
+    }
+
     public bool IsEmpty()
     {
         return (particlesContained == 0);

@@ -18,5 +18,20 @@ public partial class BucketBase : ScriptComponent
         return true;
     }
 
+    void Post()
+    {
+        if (bucketManager.terrain)
+        {
+            var space = GetSimulation().getSpace();
+            var terrainSystem = bucketManager.terrain.Native.getSoilSimulationInterface().getGranularBodySystem();
+            foreach (var contact in space.getParticleGeometryContacts())
+            {
+                if (space.getGeometry(contact.getGeometry()).getUuid().EqualWith(geometryUUID))
+                {
+                    terrainSystem.removeParticle(terrainSystem.getParticle(contact.getParticleId()));
+                }
+            }
+        }
+    }
 
 }

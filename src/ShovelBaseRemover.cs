@@ -29,6 +29,22 @@ public partial class ShovelBaseRemover : ScriptComponent
         return true;
     }
 
+    void Post()
+    {
+        if (shovelManager.terrain)
+        {
+            var space = GetSimulation().getSpace();
+            var terrainSystem = shovelManager.terrain.Native.getSoilSimulationInterface().getGranularBodySystem();
+            foreach (var contact in space.getParticleGeometryContacts())
+            {
+                if (space.getGeometry(contact.getGeometry()).getUuid().EqualWith(geometryUUID))
+                {
+                    terrainSystem.removeParticle(terrainSystem.getParticle(contact.getParticleId()));
+                }
+            }
+        }
+    }
+
 
 
    

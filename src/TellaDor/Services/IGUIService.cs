@@ -1,0 +1,7 @@
+namespace TellaDor.Services
+{
+    public interface IGUIService
+    {
+        void ShowMessageInPopupForSeconds(string message, float seconds);
+    }
+}

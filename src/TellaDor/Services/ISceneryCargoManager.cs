@@ -1,0 +1,9 @@
+using System;
+
+namespace TellaDor.Services
+{
+    public interface ISceneryCargoManager
+    {
+        event Action<float> OnUnloaded;
+    }
+}

@@ -1,0 +1,6 @@
+namespace TellaDor.Services
+{
+    public class InputEventData
+    {
+    }
+}

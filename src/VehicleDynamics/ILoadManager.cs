@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface ILoadManager
+    {
+        float GetCurrentLoad();
+        float GetMaxLoad();
+    }
+}
