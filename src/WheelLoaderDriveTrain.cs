@@ -7,7 +7,7 @@ using VehicleDynamics;
 /// The wheel loader's drive train: its engine, made from its parameters, drives the XE gearbox's clutch and
 /// gear in one power line; throttle and brake are taken from the XE throttle and brakes each step.
 /// </summary>
-public class WheelLoaderDriveTrain : CombustionEngineBase
+public class WheelLoaderDriveTrain : VehicleDynamics.Ensemble.DriveTrainController
 {
     [SerializeField]
     private AGXUnity.RigidBody _chassis;
@@ -70,5 +70,10 @@ public class WheelLoaderDriveTrain : CombustionEngineBase
     public override float GetCurrentSpeed()
     {
         return _chassis ? (float)_chassis.Native.getVelocity().length() * 3.6f : 0f;
+    }
+
+    public override bool IsGoingForward()
+    {
+        return _gearBox.leverGear != XEGearBox.LeverGears.R;
     }
 }

@@ -26,6 +26,10 @@ namespace TellaDor
             Container.Bind<IConfiguration>().To<SceneSettings>().AsSingle();
             Container.Bind<IEnvironmentService>().To<EnvironmentService>().AsSingle();
             Container.Bind<IPhysicEnvironmentService>().To<PhysicEnvironmentService>().AsSingle();
+            Container.Bind<IDeformableTerrainsOperationsService>().To<DeformableTerrainsOperationsService>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<IInputService>().To<InputService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<IGUIService>().To<GUIService>().AsSingle();
+            Container.Bind<ITrafficService>().To<TrafficService>().AsSingle();
         }
     }
 }

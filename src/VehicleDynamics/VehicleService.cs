@@ -12,7 +12,7 @@ namespace VehicleDynamics
     /// </summary>
     public class VehicleService : IVehicleService
     {
-        [Inject]
+        [Inject(Optional = true)] // bound by the product installer
         private IFactory<int, Action<IUserVehicle>, IUserVehicle> _factory;
 
         private readonly List<Action> _vehicleReadySubscribers = new List<Action>();

@@ -20,5 +20,7 @@ namespace Zenject
         public string GameObjectName;
 
         public string GroupName;
+
+        public bool NonLazy;
     }
 }

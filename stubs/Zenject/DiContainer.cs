@@ -129,6 +129,14 @@ namespace Zenject
             }
         }
 
+        internal void ResolveNonLazy()
+        {
+            foreach (Binding binding in _bindings.FindAll(b => b.NonLazy))
+            {
+                Provide(binding);
+            }
+        }
+
         private Binding AddBinding(Type concrete, params Type[] contracts)
         {
             Binding binding = new Binding { Concrete = concrete };

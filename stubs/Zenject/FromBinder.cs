@@ -47,5 +47,11 @@ namespace Zenject
             _binding.Single = true;
             return this;
         }
+
+        // The object is made once the scene context has run, not on its first resolve.
+        public void NonLazy()
+        {
+            _binding.NonLazy = true;
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Zenject (Zenject.SceneContext): Run() makes the scene's container; one installer after the
 // other, in list order, is injected then installs its bindings; then every MonoBehaviour that the scene
-// held when Run() was called is injected. What is made later is injected through Container.
+// held when Run() was called is injected, and the NonLazy bindings are made. What is made later is injected
+// through Container.
 using System.Collections.Generic;
 using ModestTree;
 using UnityEngine;
@@ -35,6 +36,7 @@ namespace Zenject
                     Container.Inject(behaviour);
                 }
             }
+            Container.ResolveNonLazy();
         }
     }
 }

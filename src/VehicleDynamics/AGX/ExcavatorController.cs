@@ -50,6 +50,8 @@ namespace VehicleDynamics.AGX
 
         public bool IsUnloading => BucketValue < MinThresholdUnloadingForBucket && BoomValue > MinThresholdUnloadingForBoom;
 
+        public bool IsUnloadingPosition => BoomValue > MinThresholdUnloadingForBoom;
+
         public override void InjectDependencies(IContainer container)
         {
             base.InjectDependencies(container);

@@ -5,5 +5,6 @@ namespace VehicleDynamics.AGX
     /// </summary>
     public interface IBucket
     {
+        bool IsUnloadingPosition { get; }
     }
 }

@@ -47,6 +47,15 @@ namespace VehicleDynamics.ComponentBasedModel
 			this._initialized = true;
 		}
 
+		private void OnClaxonPressed(InputEventData obj)
+		{
+			if (!this._recordingCycle)
+			{
+				this._recordingCycle = true;
+				this._initialCycleTime = Time.unscaledTime;
+			}
+		}
+
 		private void OnShovelCargoVariation(float prevCargo, float newCargo, float maxCargo)
 		{
 			this.CargoInVehicle = newCargo;

@@ -1,0 +1,8 @@
+namespace TellaDor.Services
+{
+    public interface ITrafficService
+    {
+        int SpawnDumper();
+        void DespawnDumper();
+    }
+}

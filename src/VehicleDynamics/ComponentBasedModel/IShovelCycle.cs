@@ -1,0 +1,6 @@
+namespace VehicleDynamics.ComponentBasedModel
+{
+    public interface IShovelCycle
+    {
+    }
+}
