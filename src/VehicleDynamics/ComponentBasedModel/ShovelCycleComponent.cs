@@ -254,12 +254,12 @@ namespace VehicleDynamics.ComponentBasedModel
             yield return new WaitForSeconds(2f);
             if (_cargoUnloadedSinceLastOperation > 0)
             {
-                _cargoUnloadedSinceLastOperation = _cargoUnloadedSinceLastOperation > _maxCargoLoadedCycle
-                    ? _maxCargoLoadedCycle
+                _cargoUnloadedSinceLastOperation = _cargoUnloadedSinceLastOperation > _maxCargoLoadedSubcycle
+                    ? _maxCargoLoadedSubcycle
                     : _cargoUnloadedSinceLastOperation;
             }
 
-            _wastedCargo += _maxCargoLoadedCycle - _cargoUnloadedSinceLastOperation;
+            _wastedCargo += _maxCargoLoadedSubcycle - _cargoUnloadedSinceLastOperation;
             _recordingSubcycle = false;
             ResetCountersCurrentSubcycle();
             _closingSubcycle = false;
