@@ -2,8 +2,15 @@
 // manager on a remote copy, and the training manager's AGX asset step, with frames played by the Unity stand-in.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using AGXUnity;
+using AGXUnity.Collide;
+using AGXUnity.Model;
+using AGXUnity.Utils;
+using TellaDor.Services;
+using TellaDor.TrainingManager.Services.Orchestration.Evaluators.Interfaces;
+using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.Networking;
 using VehicleDynamics;
@@ -94,5 +101,61 @@ public class Issue11NetworkTests
         Part<TargetSpeedController>(loader, "Wheel0Hinge").Speed = 1f;
         Host.Frames(5);
         Assert.Equal(0f, Part<Constraint>(loader, "Wheel0Hinge").GetCurrentAngle());
+    }
+
+    [Fact]
+    public void AGXAssetStepSpawnsTheAGXAssetsUnderTheirNamesAndGivesThemAGXPhysics()
+    {
+        DiContainer container = Issue4WheelLoaderTests.Scene("tm_scene").Container;
+        GameObject step = new GameObject("Step", typeof(AGXAssetTMStep));
+        container.InjectGameObject(step);
+        IGameObjectCreationService creation = container.Resolve<IGameObjectCreationService>();
+        DeformableTerrain terrain = new GameObject("Terrain").AddComponent<DeformableTerrain>();
+        // A bucket prop: the factory's dumper, with its BucketManager, carried by an AGX body, with a particles detector.
+        GameObject bucket = ((Component)container.Resolve<IFactory<int, Action<IUserVehicle>, IUserVehicle>>().Create(1, null)).gameObject;
+        bucket.AddComponent<MultiTag>().Tags.Add(Tags.AGXBucketProp);
+        bucket.AddComponent<AGXUnity.RigidBody>();
+        bucket.AddComponent<BucketParticlesDetector>();
+        creation.RegisterEntity("Bucket", bucket);
+        GameObject noBody = new GameObject("NoBody");
+        noBody.AddComponent<MultiTag>().Tags.Add(Tags.AGXBucketProp);
+        creation.RegisterEntity("NoBody", noBody);
+        GameObject rock = new GameObject("Rock");
+        BoxCollider collider = new GameObject("Collider").AddComponent<BoxCollider>();
+        collider.transform.SetParent(rock.transform);
+        collider.size = new Vector3(2f, 4f, 6f);
+        collider.center = new Vector3(0f, 1f, 0f);
+        creation.RegisterEntity("Rock", rock);
+        TrainingManager.TMAsset Asset(string name, string prefab, bool agx) =>
+            new TrainingManager.TMAsset { Name = name, Prefab = prefab, AgxPhysics = agx, Position = new Vector3(10f, 0f, 5f), Angle = new Vector3(0f, 90f, 0f) };
+        ExerciseConfiguration exercise = new ExerciseConfiguration { ExerciseTemplate = new ExerciseTemplate { TrainingManagerExercise = new TrainingManagerExercise() } };
+        exercise.ExerciseTemplate.TrainingManagerExercise.Assets.AddRange(new[] { Asset("Bucket1", "Bucket", true), Asset("NoBody1", "NoBody", true), Asset("Rock1", "Rock", true), Asset("Rock2", "Rock", false) });
+
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            step.GetComponent<AGXAssetTMStep>().InitializeInScene(exercise);
+            Host.Frames(2);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        GameObject spawnedBucket = GameObject.Find("Bucket1");
+        agx.RigidBody native = spawnedBucket.GetComponent<AGXUnity.RigidBody>().Native;
+        Assert.Equal(new Vector3(10f, 0f, 5f), native.getPosition().ToHandedVector3());
+        Assert.Equal(90, spawnedBucket.GetComponent<BucketManager>().maxParticlesAllowed);
+        Assert.Equal(terrain, spawnedBucket.GetComponent<BucketParticlesDetector>().terrain);
+        Assert.Contains("Could not find AGX.Rigidbody component in TM loadable asset: NoBody", output.ToString());
+        GameObject spawnedRock = GameObject.Find("Rock1");
+        Assert.Equal((new Vector3(10f, 0f, 5f), 90f), (spawnedRock.transform.position, Mathf.Round(spawnedRock.transform.eulerAngles.y)));
+        Box box = spawnedRock.GetComponentInChildren<Box>();
+        Assert.Equal(new Vector3(1f, 2f, 3f), box.HalfExtents);
+        Assert.Equal("TMColliderAGX", box.GetComponent<CollisionGroups>().Groups.Single().Tag);
+        Assert.False(spawnedRock.transform.Find("Collider").gameObject.activeSelf);
+        Assert.Null(GameObject.Find("Rock2"));
     }
 }
