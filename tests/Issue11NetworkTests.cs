@@ -59,7 +59,7 @@ public class Issue11NetworkTests
         _container.Inject(sync);
         Part<TargetSpeedController>(loader, "Wheel1Hinge").Speed = 1f;
         Host.Play(1f);
-        Assert.Equal(7, sync.Sent.Count);
+        Assert.Equal(7, sync.Sent.Count); // at 0, 1/6, ..., 1 s
         Assert.Equal(Enumerable.Range(0, 4).Select(i => Part<Constraint>(loader, "Wheel" + i + "Hinge")), sync.wheels.Select(w => w.AngSpeedConstraint));
         Assert.All(sync.Sent, angles => Assert.Equal(new[] { 0f, 0f }, new[] { angles[0], angles[2] }));
         Assert.True(sync.Sent.Zip(sync.Sent.Skip(1), (a, b) => b[1] - a[1]).All(step => step > 0.15f && step < 0.19f));
