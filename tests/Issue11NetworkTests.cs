@@ -111,6 +111,7 @@ public class Issue11NetworkTests
         container.InjectGameObject(step);
         IGameObjectCreationService creation = container.Resolve<IGameObjectCreationService>();
         DeformableTerrain terrain = new GameObject("Terrain").AddComponent<DeformableTerrain>();
+        container.Resolve<IVehicleService>().SpawnMainVehicle(0);
         // A bucket prop: the factory's dumper, with its BucketManager, carried by an AGX body, with a particles detector.
         GameObject bucket = ((Component)container.Resolve<IFactory<int, Action<IUserVehicle>, IUserVehicle>>().Create(1, null)).gameObject;
         bucket.AddComponent<MultiTag>().Tags.Add(Tags.AGXBucketProp);

@@ -178,9 +178,7 @@ public class Issue2AgxJobsTests
     [Fact]
     public void ContactMaterialManagerInitializerOrientsEntriesByTheChassisAndPrintsThem()
     {
-        Host.LoadScene("test_scene");
-        Transform chassis = new GameObject("Chassis").transform;
-        chassis.gameObject.AddComponent<ChasisDescriptor>().chasis = chassis;
+        Transform chassis = Issue4WheelLoaderTests.Spawn(1).transform.Find("Chassis");
         GameObject materials = new GameObject("Materials");
         ContactMaterial rockSteel = ScriptableObject.CreateInstance<ContactMaterial>();
         rockSteel.name = "rock-steel";

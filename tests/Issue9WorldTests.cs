@@ -210,4 +210,27 @@ public class Issue9WorldTests
         pickup = Spawn("CustomShaders/Vehicles/Windshield3");
         Assert.IsType<WindshieldHelper>(pickup.GetComponent<WindshieldComponent>().GlassHelper);
     }
+
+    [Fact]
+    public void FactoryMachineSeesItsRoofAndItsCabinGlassFollowsTheWeather()
+    {
+        SceneContext context = Issue4WheelLoaderTests.Scene("test_scene");
+        IVehicleService service = context.Container.Resolve<IVehicleService>();
+        service.SpawnMainVehicle(1);
+        Host.Frame();
+        IUserVehicle dumper = service.MainVehicle;
+        Material glass = dumper.GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterials[0];
+        bool underRoof = false;
+        dumper.PerceptionController.OnCeilingChanged += roofed => underRoof = roofed;
+        context.Container.Resolve<IEnvironmentService>().SetIntensity(EnvironmentParams.TIntensity.Medium);
+        context.Container.Resolve<IEnvironmentService>().SetWeather(EnvironmentParams.TWeather.Rain);
+        Assert.Equal(0.6f, glass.GetFloat("_Wetness"));
+
+        GameObject roof = new GameObject("roof", typeof(BoxCollider)) { tag = VehiclePerceptionController.CeilingTag };
+        roof.transform.position = new Vector3(0f, 4f, 0f);
+        roof.GetComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+        Host.Frame();
+        Assert.True(underRoof);
+        Assert.Equal(0f, glass.GetFloat("_Wetness"));
+    }
 }
