@@ -17,11 +17,6 @@ using Vehicle = VehicleDynamics.ComponentBasedModel.Vehicle;
 [Collection("Scene")]
 public class Issue8RoadDriveTests
 {
-    private class Kickstand : MonoBehaviour, IKickstand
-    {
-        public bool IsMounted { get; set; }
-    }
-
     // A road vehicle as its prefab would hold it: root, Vehicle Physics body and rigidbody.
     internal static VPVehicleController RoadVehicle()
     {
@@ -171,7 +166,7 @@ public class Issue8RoadDriveTests
         VPVehicleController body = RoadVehicle();
         Rigidbody rigidbody = body.GetComponent<Rigidbody>();
         rigidbody.mass = 2f;
-        Kickstand kickstand = body.gameObject.AddComponent<Kickstand>();
+        KickstandComponent kickstand = body.gameObject.AddComponent<KickstandComponent>();
         ManeuverController maneuver = body.gameObject.AddComponent<ManeuverController>();
         maneuver.SetInput(0.5f);
 
@@ -191,6 +186,24 @@ public class Issue8RoadDriveTests
         Host.Frame();
         Assert.Equal(Vector3.zero, maneuver.ResultForce);
         Assert.Equal(Vector3.zero, rigidbody.velocity);
+    }
+
+    [Fact]
+    public void EngineIdleTellsIdlingFromInertiaAtZeroThrottle()
+    {
+        Host.LoadScene("test_scene");
+        VPVehicleController body = RoadVehicle();
+        body.gameObject.AddComponent<VehicleThrottleComponent>();
+        EngineIdle idle = body.gameObject.AddComponent<SensorController>().engineIdle;
+        body.data.Set(Channel.Vehicle, VehicleData.EngineWorking, 1);
+        Host.Frame();
+        Assert.True(idle.isIdling && !idle.hasIntertia);
+        body.speed = 2f;
+        Host.Frame();
+        Assert.True(!idle.isIdling && idle.hasIntertia);
+        body.data.Set(Channel.Input, InputData.Throttle, 5000);
+        Host.Frame();
+        Assert.False(idle.isIdling || idle.hasIntertia);
     }
 
     [Fact]

@@ -3,7 +3,6 @@ using Perception;
 using TellaDor.Configuration;
 using TellaDor.Interface.Scenography;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.SceneryService;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
@@ -80,9 +79,9 @@ public class Issue9WorldTests
         SceneContext context = new GameObject("scene context").AddComponent<SceneContext>();
         context.Installers.Add(context.gameObject.AddComponent<TellaDor.JALTALORMonoInstaller>());
         context.Installers.Add(context.gameObject.AddComponent<PickupInstaller>());
+        new GameObject("scene settings").AddComponent<SceneSettingsHolder>().basicScenerySetting.allowedGrounds = new[] { Asphalt };
         context.Run();
         _container = context.Container;
-        _container.Resolve<IConfiguration>().GetSetting<BasicScenerySetting>().allowedGrounds = new[] { Asphalt };
         PickupFactory.GlassShader = glassShader;
         Service.SpawnMainVehicle(0);
         Host.Frame();

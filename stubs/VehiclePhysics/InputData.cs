@@ -3,6 +3,7 @@ namespace VehiclePhysics
 {
     public static class InputData
     {
+        public const int Throttle = 1;
         public const int Brake = 2;
         public const int Clutch = 4;
         public const int ManualGear = 5;

@@ -1,5 +1,8 @@
+using System;
+
 namespace TellaDor.Configuration
 {
+    [Serializable]
     public class EnvironmentSetting
     {
         // How wet the glass gets in the rain, by intensity (low, medium, high).

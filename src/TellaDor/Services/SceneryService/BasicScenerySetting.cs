@@ -1,7 +1,9 @@
+using System;
 using UnityEngine;
 
 namespace TellaDor.Services.SceneryService
 {
+    [Serializable]
     public class BasicScenerySetting
     {
         // The grounds that vehicles may drive on without being offroad.
