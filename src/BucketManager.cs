@@ -395,7 +395,7 @@ public class BucketManager : BaseVehicleComponent,ILoadManager
             {
                 increaseIndex();
                 if (areaToDistributeId == index) // we have check all bucketAreas, now we can stop
-                    break;
+                    continue;
 
                 if (!bucketAreasManager.bucketAreas[areaToDistributeId].isFull) // if not full play sand fx
                 {

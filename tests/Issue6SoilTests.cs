@@ -92,6 +92,21 @@ public class Issue6SoilTests
     }
 
     [Fact]
+    public void DumperBucketSharesOutWhatAFullAreaTakesUntilTheBodyIsFull()
+    {
+        GameObject dumper = Machine(1, "test_scene", out DeformableTerrain terrain, out _);
+        Host.Frame();
+        BuckektArea[] areas = dumper.GetComponent<BucketAreasManager>().bucketAreas;
+        for (int i = 0; i < 95; i++)
+        {
+            Soil(terrain, areas[8].transform.position);
+            Host.Frame();
+        }
+        Assert.Equal(90, dumper.GetComponent<BucketManager>().GetCurrentNumOfParticles());
+        Assert.Equal(5, Particles(terrain).getParticles().Count);
+    }
+
+    [Fact]
     public void ShovelCountsWhatItsToolHoldsShowsItsMoundAndARemoteShovelUnloads()
     {
         GameObject loader = Machine(0, "test_scene", out DeformableTerrain terrain, out _);
