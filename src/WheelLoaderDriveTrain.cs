@@ -1,6 +1,3 @@
-using agxDriveTrain;
-using agxPowerLine;
-using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
@@ -9,48 +6,23 @@ using VehicleDynamics;
 /// </summary>
 public class WheelLoaderDriveTrain : VehicleDynamics.Ensemble.DriveTrainController
 {
-    [SerializeField]
-    private AGXUnity.RigidBody _chassis;
-
     private XEGearBox _gearBox;
     private XEThrottle _throttle;
     private XEBrakes _brakes;
-    private float _brake;
 
-    protected override bool Initialize()
+    protected override object[] InitializeGearBox()
     {
         _gearBox = GetComponent<XEGearBox>();
         _throttle = GetComponent<XEThrottle>();
         _brakes = GetComponent<XEBrakes>();
-
-        _combustionEngine = new CombustionEngine(_parameters.GetParameters());
         _gearBox.Initialize();
-        _powerLine = new PowerLine();
-        _powerLine.add(_combustionEngine);
-        _powerLine.add(_gearBox.clutch);
-        _powerLine.add(_gearBox.gear);
-        foreach (AGXUnity.RigidBody body in GetComponentsInChildren<AGXUnity.RigidBody>())
-        {
-            body.GetInitialized<AGXUnity.RigidBody>();
-        }
-        CalculateMass();
-        return true;
+        return new object[] { _gearBox.clutch, _gearBox.gear };
     }
 
     private void FixedUpdate()
     {
         SetThrottle(_throttle.NormalizedThrottle);
         SetBrake(_brakes.ParkingBrake ? 1f : _brakes.NormalizedBrake);
-    }
-
-    public override void SetBrake(float value)
-    {
-        _brake = value;
-    }
-
-    public override void SetThrottle(float throttle)
-    {
-        _combustionEngine.setThrottle(PowerTrainEnabled ? throttle : 0f);
     }
 
     // Pressing the clutch pedal disengages the gearbox's clutch; releasing it engages it again unless in neutral.
@@ -64,12 +36,6 @@ public class WheelLoaderDriveTrain : VehicleDynamics.Ensemble.DriveTrainControll
         {
             _gearBox.ClutchReleased();
         }
-    }
-
-    // km/h
-    public override float GetCurrentSpeed()
-    {
-        return _chassis ? (float)_chassis.Native.getVelocity().length() * 3.6f : 0f;
     }
 
     public override bool IsGoingForward()
