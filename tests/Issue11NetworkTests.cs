@@ -17,6 +17,7 @@ using VehicleDynamics;
 using VehicleDynamics.AGX;
 using Xunit;
 using Zenject;
+using static Issue6SoilTests;
 
 [Collection("Scene")]
 public class Issue11NetworkTests
@@ -45,8 +46,6 @@ public class Issue11NetworkTests
         loader.GetComponent<NetworkIdentity>().hasAuthority = hasAuthority;
         return loader;
     }
-
-    private static T Part<T>(GameObject machine, string name) where T : Component => machine.transform.Find(name).GetComponent<T>();
 
     // The graphic wheel's turn about its axle, in radians.
     private static float Turn(Transform wheel) => 2f * Mathf.Atan2(wheel.localRotation.x, wheel.localRotation.w);

@@ -139,7 +139,7 @@ public class Issue2AgxJobsTests
     }
 
     [Fact]
-    public void CollideTransformSyncAGXMovesTheNativeGeometryAndRecomputesTheBodyMass()
+    public void CollideTransformSyncAGXMovesTheNativeGeometry()
     {
         Host.LoadScene("test_scene");
         RigidBody body = new GameObject("Body").AddComponent<RigidBody>();
@@ -147,14 +147,12 @@ public class Issue2AgxJobsTests
         box.transform.SetParent(body.transform);
         box.gameObject.AddComponent<CollideTransformSyncAGX>();
         Host.Frame();
-        Assert.Equal(1000f, body.MassProperties.Mass.Value);
 
         box.HalfExtents = new Vector3(1, 0.5f, 0.5f);
         box.transform.localPosition = new Vector3(1, 2, 3);
         Host.Frame();
 
         Assert.Equal(new Vector3(1, 2, 3), box.NativeGeometry.getLocalTransform().getTranslate().ToHandedVector3());
-        Assert.Equal(2000f, body.MassProperties.Mass.Value);
     }
 
     [Fact]

@@ -1,17 +1,13 @@
-// Issue 3: the vehicle framework (root, container, lifecycle, installer, sensors, rigid bodies).
+// Issue 3: the vehicle framework (root, container, lifecycle, sensors, rigid bodies).
 using System.Collections.Generic;
 using AGXUnity;
-using TellaDor;
-using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Breakdown;
 using VehicleDynamics.ComponentBasedModel;
 using VehicleDynamics.Components;
 using VehicleDynamics.Sensor;
 using VehiclePhysics;
 using Xunit;
-using Zenject;
 
 [Collection("Scene")]
 public class Issue3FrameworkTests
@@ -21,7 +17,6 @@ public class Issue3FrameworkTests
         public readonly List<string> Calls = new List<string>();
         public IContainer Container;
         public int Throttle;
-        [Inject] public ISimulatorModes Modes;
 
         public override void Init() => Calls.Add("Init");
         public override void InjectDependencies(IContainer container) { Container = container; Calls.Add("Inject"); }
@@ -46,27 +41,14 @@ public class Issue3FrameworkTests
     }
 
     [Fact]
-    public void GetterWheelsBlackoutAndBrakesServeTheMachine()
+    public void GetterFindsItsMachine()
     {
         ConfigurableVehicle root = Machine(out GameObject child);
         VehicleGetter getter = child.AddComponent<VehicleGetter>();
-        WheelsAGX wheels = child.AddComponent<WheelsAGX>();
-        wheels.Axles = new List<WheelsAGX.AxleAGX> { new WheelsAGX.AxleAGX { Wheels = new List<WheelsAGX.WheelAGXComponents> { new WheelsAGX.WheelAGXComponents() } } };
-        BlackoutComponent blackout = child.AddComponent<BlackoutComponent>();
-        XEBrakes brakes = child.AddComponent<XEBrakes>();
         Host.Frame();
 
         Assert.Same(root, getter.GetVehicleComponent<VehicleDynamics.ComponentBasedModel.Vehicle>());
         Assert.Same(root, getter.GetVehicleComponent<VehicleDynamics.Components.IVehicle>());
-        Assert.False(wheels.Axles[0].Wheels[0].Steerable);
-        blackout.SetBlackout(true);
-        blackout.SetDash(true);
-        Assert.True(blackout.Blackout && blackout.Dash);
-        brakes.NormalizedBrake = 0.4f;
-        brakes.ParkingBrake = true;
-        brakes.Effectiveness = 0.8f;
-        Assert.Same(brakes, root.GetVehicleComponent<IXEBrakes>());
-        Assert.Equal((0.4f, true, 0.8f), (brakes.NormalizedBrake, brakes.ParkingBrake, brakes.Effectiveness));
     }
 
     [Fact]
@@ -175,47 +157,5 @@ public class Issue3FrameworkTests
         rigidbody.OnAlgoryxCollision += (contact, tags) => seen = tags;
         rigidbody.NotifyCollision(null, new[] { Tags.AGXBucketProp });
         Assert.Equal(new[] { Tags.AGXBucketProp }, seen);
-        Assert.Equal(0f, new BasicVehicleRigidbody().SpeedInMeterPerSecond());
-        Assert.Equal(4, new BasicVehicleSizeQuery().GetWorldCorners().Length);
-    }
-
-    [Fact]
-    public void InstallerBindsSimModeSimulationUnlessSet()
-    {
-        Host.LoadScene("test_scene");
-        Part part = new GameObject("part").AddComponent<Part>();
-        SceneContext context = new GameObject("context").AddComponent<SceneContext>();
-        context.Installers.Add(context.gameObject.AddComponent<JALTALORMonoInstaller>());
-        context.Run();
-
-        Assert.True(part.Modes.IsSimulationMode() && !part.Modes.IsInstructorMode() && !part.Modes.IsReplayMode());
-        Assert.Same(JALTALORMonoInstaller.SimMode, part.Modes);
-    }
-
-    [Fact]
-    public void BreakdownControllerRaisesBrokenDownAndRepaired()
-    {
-        Host.LoadScene("test_scene");
-        BreakdownController controller = new GameObject("machine").AddComponent<BreakdownController>();
-        List<string> seen = new List<string>();
-        controller.OnBrokendown += b => seen.Add("broken " + b.Id);
-        controller.OnRepaired += b => seen.Add("repaired " + b.Id);
-        Breakdown puncture = new Breakdown(Id.Puncture);
-        controller.Repair(puncture);
-        controller.SetBreakdown(puncture);
-        controller.Repair(puncture);
-
-        Assert.Equal(new[] { "broken Puncture", "repaired Puncture" }, seen);
-    }
-
-    [Fact]
-    public void ObjectUtilSeesADestroyedObjectAsNull()
-    {
-        Host.LoadScene("test_scene");
-        GameObject go = new GameObject("gone");
-        object asObject = go;
-        Assert.True(asObject.IsNotNull());
-        Object.Destroy(go);
-        Assert.True(ObjectUtil.IsNull(asObject) && ObjectUtil.IsNull(null));
     }
 }

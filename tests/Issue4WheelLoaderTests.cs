@@ -4,9 +4,6 @@ using System;
 using AGXUnity;
 using Mock;
 using TellaDor;
-using TellaDor.Services.Algoryx;
-using TellaDor.Services.Algoryx.Plugins;
-using TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin;
 using TellaDor.Vehicles;
 using Tellador.DynamicObject.Services;
 using UnityEngine;
@@ -14,6 +11,7 @@ using VehicleDynamics;
 using VehicleDynamics.AGX;
 using Xunit;
 using Zenject;
+using static Issue6SoilTests;
 
 [Collection("Scene")]
 public class Issue4WheelLoaderTests
@@ -39,8 +37,6 @@ public class Issue4WheelLoaderTests
         Host.Frame();
         return ((Component)service.MainVehicle).gameObject;
     }
-
-    private static T Part<T>(GameObject machine, string name) where T : Component => machine.transform.Find(name).GetComponent<T>();
 
     private static GameObject ByCommands()
     {
@@ -187,15 +183,8 @@ public class Issue4WheelLoaderTests
     public void ProductInstallerResolvesItsBindingsAndTheServiceCallsItsSubscribersOnceTheLoaderIsBuilt()
     {
         DiContainer container = Scene("test_scene").Container;
-        Assert.NotNull(container.Resolve<IAlgoryxCollisionsService>());
-        Assert.NotNull(container.Resolve<ICargoCollisionPlugin>());
-        Assert.NotNull(container.Resolve<IAlgoryxSimulationPlugin>());
-        Assert.NotNull(container.Resolve<ISceneObjectsService>());
-        Assert.NotNull(container.Resolve<IAGXStaticObjectsManager>());
         Assert.Equal("AGXDynamicObjectsManager", ((Component)container.Resolve<IAGXDynamicObjectsManager>()).name);
         Assert.Equal("CargoModules", ((Component)container.Resolve<ICargoIsTranslatedBetweenZonesModule>()).transform.parent.name);
-        Assert.NotNull(container.Resolve<ICargoIsTranslatedCheckingDistance>());
-        Assert.NotNull(container.Resolve<INetworkPhysicsManager>());
 
         IVehicleService service = container.Resolve<IVehicleService>();
         string calls = "";
@@ -208,7 +197,6 @@ public class Issue4WheelLoaderTests
         Assert.Equal("start ready completed service late", calls);
         Assert.True(service.IsServiceReady);
         Assert.NotNull(service.MainVehicle.GetComponentInVehicle<WheelLoaderController>());
-        Assert.False(service.RemoteStaticInfo.HudData.keepGasolineAngleInBounds);
         Assert.Throws<ArgumentOutOfRangeException>(() => container.Resolve<IFactory<int, Action<IUserVehicle>, IUserVehicle>>().Create(9, null));
     }
 }

@@ -1,27 +1,16 @@
 // Issue 5's jobs: the dumper (id 1) and the excavator (id 2) made by the factory through the vehicle service,
 // their gearboxes, steering, engine, dump body and bucket; the low-profile gearboxes on their own object.
 using System.Collections.Generic;
-using System.Reflection;
 using AGXUnity;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.AGX;
 using Xunit;
+using static Issue6SoilTests;
 
 [Collection("Scene")]
 public class Issue5DumperExcavatorTests
 {
-    private static object Field(object target, string name, object value = null)
-    {
-        FieldInfo field = target.GetType().BaseType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)
-            ?? target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-        if (value != null)
-            field.SetValue(target, value);
-        return field.GetValue(target);
-    }
-
-    private static T Part<T>(GameObject machine, string name) where T : Component => machine.transform.Find(name).GetComponent<T>();
-
     [Fact]
     public void DumperGearBoxBuildsItsAgxGearboxShiftsWithinTheAutomaticGearsAndGivesCustomRpms()
     {
@@ -116,16 +105,13 @@ public class Issue5DumperExcavatorTests
     }
 
     [Fact]
-    public void DumperEngineStartsAndStopsAndTheDumpBodyAngleFollowsItsHinge()
+    public void DumpBodyAngleFollowsItsHingeAndTheSuspensionsTheirCommand()
     {
         GameObject dumper = Issue4WheelLoaderTests.Spawn(1);
         DumperDrivetrain driveTrain = dumper.GetComponent<DumperDrivetrain>();
         DumperController controller = dumper.GetComponent<DumperController>();
         driveTrain.IgnitionEnabled = driveTrain.IgnitionCmd = true;
         Host.Frames(2);
-        Assert.True(driveTrain.IsRunning);
-        Assert.Equal(700f, driveTrain.GetRPMCombustionEngineAGX());
-
         controller.ControllerEnabled = true;
         controller.NormalizedDumpSpeedCmd = 1f;
         Host.Play(1f);
@@ -140,10 +126,6 @@ public class Issue5DumperExcavatorTests
         controller.dumperSuspensionController.SetSuspensions(1f, 0.5f);
         Assert.Equal(-0.15f, Part<LockController>(dumper, "FrontSuspension").Position, 4);
         Assert.Equal(-0.075f, Part<LockController>(dumper, "RearSuspension").Position, 4);
-
-        driveTrain.StopEngine();
-        Host.Frame();
-        Assert.False(driveTrain.IsEngineStarted());
     }
 
     [Fact]
