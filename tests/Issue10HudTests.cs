@@ -6,6 +6,7 @@ using TellaDor.HUD;
 using TMPro;
 using UnityEngine;
 using VehicleDynamics;
+using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
@@ -14,19 +15,27 @@ public class Issue10HudTests
 {
     private static TextMeshProUGUI Txt() => new GameObject("Text").AddComponent<TextMeshProUGUI>();
 
-    // The example's scene context, a screen holding the display screen and performance info panels with their
-    // descriptors (injected through the context), then the machine spawned.
-    private static (HDES_PI_DP_DisplayScreen, HDES_PI_DP_PerformanceInfo) Hud(int machine)
+    private static Image Img() => new GameObject("Image").AddComponent<Image>();
+
+    // The example's scene context, a screen holding the panels with their descriptors (injected through the
+    // context), then the machine spawned.
+    private static GameObject Hud(int machine)
     {
         DiContainer container = Issue4WheelLoaderTests.Scene("test_scene").Container;
         GameObject screen = new GameObject("Screen", typeof(HScreen));
         HDES_PI_DP_DisplayScreen display = Panel<HCOM_PI_DP_DisplayScreen, HDES_PI_DP_DisplayScreen>(screen);
         display.velocityText = Txt(); display.fakeWorkHoursText = Txt(); display.gearText1 = Txt(); display.gearText2 = Txt();
         HDES_PI_DP_PerformanceInfo info = Panel<HCOM_PI_DP_PerformanceInfo, HDES_PI_DP_PerformanceInfo>(screen);
-        info.tolvaLoadText = Txt();
+        info.tolvaLoadText = Txt(); screen.GetComponentInChildren<HDES_PI_DP_PerformanceInfo>().floatImage = Img();
+        HDES_PI_DP_DriveTrainGear gears = Panel<HCOM_PI_DP_DriveTrainGear, HDES_PI_DP_DriveTrainGear>(screen);
+        gears.gearImages = Enumerable.Range(0, 6).Select(i => Img()).ToArray(); gears.programText = Txt(); gears.gearText = Txt();
+        HDES_PI_DP_OtherElements others = Panel<HCOM_PI_DP_OtherElements, HDES_PI_DP_OtherElements>(screen);
+        others.wheelImage = Img(); others.lockAccekeratorImage = Img();
+        HDES_PI_DP_SteeringRetarder steering = Panel<HCOM_PI_DP_SteeringRetarder, HDES_PI_DP_SteeringRetarder>(screen);
+        steering.steeringImage = Img(); steering.steeringDegreesText = Txt();
         container.InjectGameObject(screen);
         container.Resolve<IVehicleService>().SpawnMainVehicle(machine);
-        return (display, info);
+        return screen;
     }
 
     private static TDescriptor Panel<TPanel, TDescriptor>(GameObject screen) where TPanel : Component where TDescriptor : Component
@@ -39,7 +48,7 @@ public class Issue10HudTests
     [Fact]
     public void PanelsShowTheWheelLoadersSpeedGearAndEngineAndTheDumpersLoad()
     {
-        (HDES_PI_DP_DisplayScreen display, _) = Hud(0);
+        HDES_PI_DP_DisplayScreen display = Hud(0).GetComponentInChildren<HDES_PI_DP_DisplayScreen>();
         TextMeshProUGUI[] texts = { display.velocityText, display.fakeWorkHoursText, display.gearText1, display.gearText2 };
         Host.Frame();
         Assert.Equal(("", ""), (display.velocityText.text, display.fakeWorkHoursText.text));
@@ -52,9 +61,27 @@ public class Issue10HudTests
         Host.Frame(KeyCode.W);
         Assert.Equal(new[] { "12.6", "1508.2", "2", "F" }, texts.Select(t => t.text));
 
-        (_, HDES_PI_DP_PerformanceInfo info) = Hud(1);
+        HDES_PI_DP_PerformanceInfo info = Hud(1).GetComponentInChildren<HDES_PI_DP_PerformanceInfo>();
         Host.Frame(KeyCode.Keypad2);
         Host.Frames(2);
         Assert.Equal("LOADED 50.00%", info.tolvaLoadText.text);
+    }
+
+    [Fact]
+    public void PanelsShowTheWheelLoadersGearsSteerThrottleLockParkingBrakeAndFloatingMode()
+    {
+        GameObject screen = Hud(0);
+        HDES_PI_DP_DriveTrainGear gears = screen.GetComponentInChildren<HDES_PI_DP_DriveTrainGear>();
+        HDES_PI_DP_OtherElements others = screen.GetComponentInChildren<HDES_PI_DP_OtherElements>();
+        Host.Play(2.5f, KeyCode.I);
+        Host.Frame(KeyCode.F);
+        Host.Frame(KeyCode.E);
+        Host.Frame(KeyCode.T);
+        Host.Frame(KeyCode.G);
+        Host.Frames(2, KeyCode.Space, KeyCode.A);
+        Assert.Equal(new[] { 4 }, Enumerable.Range(0, 6).Where(i => gears.gearImages[i].gameObject.activeSelf));
+        Assert.Equal(("0", "2", "1.00"), (gears.programText.text, gears.gearText.text, screen.GetComponentInChildren<HDES_PI_DP_SteeringRetarder>().steeringDegreesText.text));
+        Assert.True(others.wheelImage.gameObject.activeSelf && others.lockAccekeratorImage.gameObject.activeSelf);
+        Assert.True(screen.GetComponentInChildren<HDES_PI_DP_PerformanceInfo>().floatImage.gameObject.activeSelf);
     }
 }
