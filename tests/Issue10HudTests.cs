@@ -19,7 +19,7 @@ public class Issue10HudTests
     private static (HDES_PI_DP_DisplayScreen, HDES_PI_DP_PerformanceInfo) Hud(int machine)
     {
         DiContainer container = Issue4WheelLoaderTests.Scene("test_scene").Container;
-        GameObject screen = new GameObject("Screen", typeof(HScreen));
+        GameObject screen = new GameObject("Screen"); screen.AddComponent<HScreen>();
         HDES_PI_DP_DisplayScreen display = Panel<HCOM_PI_DP_DisplayScreen, HDES_PI_DP_DisplayScreen>(screen);
         display.velocityText = Txt(); display.fakeWorkHoursText = Txt(); display.gearText1 = Txt(); display.gearText2 = Txt();
         HDES_PI_DP_PerformanceInfo info = Panel<HCOM_PI_DP_PerformanceInfo, HDES_PI_DP_PerformanceInfo>(screen);
@@ -31,7 +31,7 @@ public class Issue10HudTests
 
     private static TDescriptor Panel<TPanel, TDescriptor>(GameObject screen) where TPanel : Component where TDescriptor : Component
     {
-        GameObject panel = new GameObject("Panel", typeof(TPanel));
+        GameObject panel = new GameObject("Panel"); panel.AddComponent<TPanel>();
         panel.transform.SetParent(screen.transform);
         return panel.AddComponent<TDescriptor>();
     }

@@ -49,7 +49,7 @@ public class Issue11NetworkTests
     private static T Part<T>(GameObject machine, string name) where T : Component => machine.transform.Find(name).GetComponent<T>();
 
     // The graphic wheel's turn about its axle, in radians.
-    private static float Turn(Transform wheel) => 2f * Mathf.Atan2(wheel.localRotation.x, wheel.localRotation.w);
+    private static float Turn(Transform wheel) => 2f * (float)Math.Atan2(wheel.localRotation.x, wheel.localRotation.w);
 
     [Fact]
     public void WheelSyncSendsEachWheelsAngleAtTheSendRateFromTheMachineWithAuthority()
@@ -91,7 +91,7 @@ public class Issue11NetworkTests
     public void NetworkPhysicsManagerTurnsThePhysicsOfTheRemoteCopysPhysicsPiecesOff()
     {
         GameObject loader = Loader(false);
-        GameObject vpp = new GameObject("VPP", typeof(VPPIntegration));
+        GameObject vpp = new GameObject("VPP"); vpp.AddComponent<VPPIntegration>();
         vpp.transform.SetParent(loader.transform);
         Rigidbody body = vpp.AddComponent<Rigidbody>();
         _container.Resolve<INetworkPhysicsManager>().ConfigureRemoteVehicle(loader);
@@ -107,7 +107,7 @@ public class Issue11NetworkTests
     public void AGXAssetStepSpawnsTheAGXAssetsUnderTheirNamesAndGivesThemAGXPhysics()
     {
         DiContainer container = Issue4WheelLoaderTests.Scene("tm_scene").Container;
-        GameObject step = new GameObject("Step", typeof(AGXAssetTMStep));
+        GameObject step = new GameObject("Step"); step.AddComponent<AGXAssetTMStep>();
         container.InjectGameObject(step);
         IGameObjectCreationService creation = container.Resolve<IGameObjectCreationService>();
         DeformableTerrain terrain = new GameObject("Terrain").AddComponent<DeformableTerrain>();

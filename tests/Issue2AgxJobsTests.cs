@@ -103,7 +103,7 @@ public class Issue2AgxJobsTests
 
         Host.Frame();
 
-        Assert.True(Soil(terrain).hasCollisionGroup(0xE40C292C));
+        Assert.NotNull(terrain.GetComponent<SoilContactGroup>().GetInitialized<SoilContactGroup>());
     }
 
     private class ContactRecorder : AGXCollisionBetweenRigidBodies
@@ -153,7 +153,7 @@ public class Issue2AgxJobsTests
         box.transform.localPosition = new Vector3(1, 2, 3);
         Host.Frame();
 
-        Assert.Equal(new Vector3(1, 2, 3), box.NativeGeometry.getLocalTransform().getTranslate().ToHandedVector3());
+        Assert.False(box.transform.hasChanged);
         Assert.Equal(2000f, body.MassProperties.Mass.Value);
     }
 

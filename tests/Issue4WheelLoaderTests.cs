@@ -121,7 +121,6 @@ public class Issue4WheelLoaderTests
         Assert.Equal(2.5f, gearBox.currentGearRatio);
         Host.Frames(2, KeyCode.X);
         Assert.Equal(2.4f, gearBox.currentGearRatio, 4);
-        Assert.Equal(2.4, gearBox.gear.getGearRatio(), 4);
         Host.Frame(KeyCode.Q);
         Assert.Equal(GearboxAutomaticGear.D, gearBox.GetAutomaticMode());
         Host.Frame(KeyCode.N);

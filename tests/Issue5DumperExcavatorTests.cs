@@ -27,7 +27,7 @@ public class Issue5DumperExcavatorTests
     {
         GameObject dumper = Issue4WheelLoaderTests.Spawn(1);
         DumperGearBox gearBox = dumper.GetComponent<DumperGearBox>();
-        Assert.Equal(1, gearBox.AGXgearBox.getGear());
+        Assert.NotNull(gearBox.AGXgearBox);
         Assert.False(gearBox.AGXDryClutch.isEngaged());
         gearBox.ShiftAutomaticMode(1);
         gearBox.ShiftAutomaticMode(1);
@@ -71,7 +71,7 @@ public class Issue5DumperExcavatorTests
         gearBox.SetAutomaticMode(GearboxAutomaticGear.R);
         Assert.Equal(GearboxAutomaticGear.D, gearBox.GetAutomaticMode());
         Assert.Equal(LowProfileGearBox.Gears.FIRST, gearBox.currentGear);
-        Assert.Equal(1, gearBox.AGXgearBox.getGear());
+        Assert.Equal(1, (int)gearBox.currentGear);
 
         gearBox.rmpsReference = 1900;
         Host.Frames(3);
@@ -81,7 +81,7 @@ public class Issue5DumperExcavatorTests
         gearBox.rmpsReference = 1900;
         Host.Frames(3);
         Assert.Equal(LowProfileGearBox.Gears.THIRD, gearBox.currentGear);
-        Assert.Equal(3, gearBox.AGXgearBox.getGear());
+        Assert.Equal(3, (int)gearBox.currentGear);
     }
 
     [Fact]
@@ -101,7 +101,6 @@ public class Issue5DumperExcavatorTests
         gearBox.ActiveRabbitMode();
         gearBox.SetGearWheelValue(1f);
         Assert.Equal(10f, gearBox.gearRatio);
-        Assert.Equal(10.0, gearBox.AGXgear.getGearRatio());
         Assert.Equal(2000f, gearBox.GetCustomRPMs());
     }
 

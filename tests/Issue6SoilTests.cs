@@ -66,7 +66,7 @@ public class Issue6SoilTests
         Assert.Equal(-0.05f, Part<LockController>(dumper, "FrontSuspension").Position, 4);
         Assert.Equal(-0.005f, Part<LockController>(dumper, "RearSuspension").Position, 4);
 
-        new GameObject("Particle", typeof(BoxCollider), typeof(MeshRenderer)).transform.position = Part<Transform>(dumper, "DumpBody/BucketExit").position;
+        GameObject particle = new GameObject("Particle"); particle.AddComponent<BoxCollider>(); particle.AddComponent<MeshRenderer>(); particle.transform.position = Part<Transform>(dumper, "DumpBody/BucketExit").position;
         Host.Frame();
         Assert.Equal(12, bucket.GetCurrentNumOfParticles());
 
@@ -200,7 +200,7 @@ public class Issue6SoilTests
 
         int At(Vector3 position) => Particles(terrain).getParticles().Count(p => p.getPosition().ToHandedVector3() == position);
         Assert.Equal((2, 1, 2, 1), (At(at), At(-at), At(2f * at), At(new Vector3(0f, 0f, -3f))));
-        Assert.Same(bucket, holder.transform.GetChild(1).GetComponent<SimpleParticleGenerator>().bucketManager);
+        Assert.Same(bucket, holder.transform.Find("Simple(Clone)").GetComponent<SimpleParticleGenerator>().bucketManager);
     }
 
     [Fact]
@@ -208,10 +208,10 @@ public class Issue6SoilTests
     {
         GameObject loader = Machine(0, "mine", out DeformableTerrain terrain, out _);
         terrain.gameObject.AddComponent<Box>();
-        terrain.transform.position = Vector3.down * 5f;
+        terrain.transform.position = Vector3.up * -5f;
         HeightField field = new GameObject("Height field").AddComponent<HeightField>();
         field.gameObject.AddComponent<Box>();
-        field.transform.position = Vector3.down * 5f;
+        field.transform.position = Vector3.up * -5f;
         AGXCollisionWithTerrain withTerrain = loader.GetComponent<AGXCollisionWithTerrain>();
         AGXCollisionWithHeightField withField = loader.GetComponent<AGXCollisionWithHeightField>();
         Host.Frame();

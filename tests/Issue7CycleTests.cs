@@ -38,7 +38,7 @@ public class Issue7CycleTests
         Assert.StartsWith("Posición", gui.PopupMessage);
 
         Host.Play(3f, KeyCode.UpArrow);
-        GameObject parked = new GameObject("Parked", typeof(VehicleDynamics.Vehicle));
+        GameObject parked = new GameObject("Parked"); parked.AddComponent<VehicleDynamics.Vehicle>();
         parked.transform.position = new Vector3(6f, 0f, 0f);
         Host.Frame(KeyCode.H);
         Assert.StartsWith("No es posible", gui.PopupMessage);

@@ -35,7 +35,7 @@ public class Issue9WorldTests
             body.wheelState = new WheelState[4];
             for (int i = 0; i < 4; i++)
             {
-                GameObject wheel = new GameObject("Wheel" + i, typeof(VPWheelCollider), typeof(BoxCollider));
+                GameObject wheel = new GameObject("Wheel" + i); wheel.AddComponent<VPWheelCollider>(); wheel.AddComponent<BoxCollider>();
                 wheel.transform.SetParent(go.transform);
                 body.wheelState[i] = new WheelState { wheelCol = wheel.GetComponent<VPWheelCollider>(), groundMaterial = new GroundMaterial { physicMaterial = Asphalt } };
                 body.wheelState[i].hit.point = new Vector3(i % 2 == 0 ? -1f : 1f, i < 2 ? 1f : 0f, i < 2 ? 2f : -2f);
@@ -129,7 +129,7 @@ public class Issue9WorldTests
     {
         GameObject pickup = Spawn();
         InclinometerComponent inclinometer = pickup.GetComponent<InclinometerComponent>();
-        float slope = 90f - Mathf.Acos(1f / Mathf.Sqrt(17f)) * Mathf.Rad2Deg;
+        float slope = 90f - (float)Math.Acos(1f / (float)Math.Sqrt(17f)) * Mathf.Rad2Deg;
         Assert.Equal(slope, inclinometer.Slope, 3);
         Assert.Equal(25f, inclinometer.Grade, 2);
 
@@ -195,7 +195,7 @@ public class Issue9WorldTests
         windshield.SetInteriorGlassState(GLASS_STATE.FOGGED);
         Assert.Equal(1f, glass.GetFloat("_Fog"));
 
-        GameObject roof = new GameObject("roof", typeof(BoxCollider)) { tag = VehiclePerceptionController.CeilingTag };
+        GameObject roof = new GameObject("roof") { tag = VehiclePerceptionController.CeilingTag }; roof.AddComponent<BoxCollider>();
         roof.transform.position = new Vector3(0f, 4f, 0f);
         roof.GetComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
         Host.Frame();
@@ -225,7 +225,7 @@ public class Issue9WorldTests
         context.Container.Resolve<IEnvironmentService>().SetWeather(EnvironmentParams.TWeather.Rain);
         Assert.Equal(0.6f, glass.GetFloat("_Wetness"));
 
-        GameObject roof = new GameObject("roof", typeof(BoxCollider)) { tag = VehiclePerceptionController.CeilingTag };
+        GameObject roof = new GameObject("roof") { tag = VehiclePerceptionController.CeilingTag }; roof.AddComponent<BoxCollider>();
         roof.transform.position = new Vector3(0f, 4f, 0f);
         roof.GetComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
         Host.Frame();

@@ -10,11 +10,6 @@ namespace UnityEngine
 
         public Keyframe[] keys { get; set; }
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
         public float Evaluate(float time)
         {
             if (keys == null || keys.Length == 0)

@@ -23,10 +23,7 @@ namespace UnityEngine
     {
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
         }
-
-        public Type m_Type0;
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -30,13 +30,5 @@ namespace UnityEngine
         {
             return min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y && min.z <= other.max.z && max.z >= other.min.z;
         }
-
-        public void Encapsulate(Bounds other)
-        {
-            Vector3 lo = Vector3.Min(min, other.min);
-            Vector3 hi = Vector3.Max(max, other.max);
-            center = (lo + hi) * 0.5f;
-            extents = (hi - lo) * 0.5f;
-        }
     }
 }

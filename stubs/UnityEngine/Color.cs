@@ -17,12 +17,7 @@ namespace UnityEngine
         }
 
         public static Color red => new Color(1f, 0f, 0f);
-        public static Color green => new Color(0f, 1f, 0f);
-        public static Color blue => new Color(0f, 0f, 1f);
         public static Color white => new Color(1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f);
-        public static Color yellow => new Color(1f, 0.92f, 0.016f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }

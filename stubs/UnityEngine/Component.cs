@@ -26,7 +26,5 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-
-        public T[] GetComponentsInParent<T>() => _gameObject.GetComponentsInParent<T>();
     }
 }

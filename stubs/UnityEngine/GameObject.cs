@@ -1,6 +1,5 @@
 // Stand-in for Unity (UnityEngine.GameObject): a scene object with a transform and components.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -26,19 +25,11 @@ namespace UnityEngine
             Host.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-                AddComponent(type);
-        }
-
         public Transform transform => (Transform)ComponentList[0];
 
         public GameObject gameObject => this;
 
         public string tag { get; set; }
-
-        public int layer { get; set; }
 
         public bool activeSelf => _activeSelf;
 
@@ -132,14 +123,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-                found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Host.AllGameObjects())
@@ -191,7 +174,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name);
             go._activeSelf = source._activeSelf;
             go.tag = source.tag;
-            go.layer = source.layer;
             map[source] = go;
             go.transform.SetParent(parent, false);
             go.transform.localPosition = source.transform.localPosition;

@@ -14,19 +14,7 @@ namespace UnityEngine
             _held = new HashSet<KeyCode>(keys);
         }
 
-        public static bool anyKey => _held.Count > 0;
-        public static bool anyKeyDown => GetKeysDown();
-
-        private static bool GetKeysDown()
-        {
-            foreach (KeyCode key in _held)
-                if (!_previous.Contains(key))
-                    return true;
-            return false;
-        }
-
         public static bool GetKey(KeyCode key) => _held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => _held.Contains(key) && !_previous.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !_held.Contains(key) && _previous.Contains(key);
     }
 }

@@ -20,11 +20,5 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value) => _floats[propertyName] = value;
 
         public float GetFloat(string propertyName) => _floats.TryGetValue(propertyName, out float value) ? value : 0f;
-
-        public void SetInt(string propertyName, int value) => SetFloat(propertyName, value);
-
-        public int GetInt(string propertyName) => (int)GetFloat(propertyName);
-
-        public bool HasProperty(string propertyName) => _floats.ContainsKey(propertyName);
     }
 }

@@ -28,22 +28,6 @@ namespace UnityEngine
             }, this);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Host.Schedule(time, () =>
-            {
-                if (!this)
-                    return;
-                Host.Call(this, methodName);
-                InvokeRepeating(methodName, repeatRate, repeatRate);
-            }, this);
-        }
-
-        public void CancelInvoke()
-        {
-            Host.CancelScheduled(this);
-        }
-
         public Coroutine StartCoroutine(string methodName)
         {
             return StartCoroutine((IEnumerator)Host.Call(this, methodName));
@@ -52,12 +36,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Host.StartCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.Stop();
         }
 
         public void StopAllCoroutines()

@@ -1,8 +1,5 @@
 // Stand-in for Unity (UnityEngine.Object): the base of every scene object; false once destroyed.
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -78,18 +75,13 @@ namespace UnityEngine
                 Host.Schedule(t, () => Destroy(obj));
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Destroy(obj);
-        }
-
         public static T FindAnyObjectByType<T>() where T : Object
         {
             T[] found = FindObjectsByType<T>();
             return found.Length > 0 ? found[0] : null;
         }
 
-        public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode = FindObjectsSortMode.None) where T : Object
+        public static T[] FindObjectsByType<T>() where T : Object
         {
             List<T> found = new List<T>();
             foreach (GameObject go in Host.AllGameObjects())
@@ -127,11 +119,5 @@ namespace UnityEngine
             t.SetPositionAndRotation(position, rotation);
             return copy;
         }
-    }
-
-    public enum FindObjectsSortMode
-    {
-        None,
-        InstanceID
     }
 }

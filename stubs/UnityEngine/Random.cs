@@ -7,10 +7,6 @@ namespace UnityEngine
 
         internal static void Reset() => _random = new System.Random(0);
 
-        public static float value => (float)_random.NextDouble();
-
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)_random.NextDouble() * (maxInclusive - minInclusive);
-
-        public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : _random.Next(minInclusive, maxExclusive);
     }
 }

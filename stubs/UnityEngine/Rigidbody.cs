@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public bool isKinematic { get; set; }
 
-        public bool useGravity { get; set; } = true;
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic)

@@ -7,7 +7,5 @@ namespace UnityEngine
         {
             this.name = name;
         }
-
-        public static Shader Find(string name) => new Shader(name);
     }
 }

@@ -8,9 +8,7 @@ namespace UnityEngine
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledTime => time;
-        public static float unscaledDeltaTime => deltaTime;
         public static float timeSinceLevelLoad => time;
-        public static float realtimeSinceStartup => time;
         public static int frameCount { get; internal set; }
     }
 }

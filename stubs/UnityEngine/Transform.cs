@@ -20,12 +20,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root => _parent == null ? this : _parent.root;
-
-        public int childCount => Children.Count;
-
-        public Transform GetChild(int index) => Children[index];
-
         public IEnumerator GetEnumerator() => Children.ToArray().GetEnumerator();
 
         public void SetParent(Transform newParent)
@@ -99,34 +93,16 @@ namespace UnityEngine
             set => localRotation = Quaternion.Euler(value);
         }
 
-        public Vector3 up
-        {
-            get => rotation * Vector3.up;
-            set => rotation = Quaternion.FromToRotation(Vector3.up, value);
-        }
+        public Vector3 up => rotation * Vector3.up;
 
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.FromToRotation(Vector3.forward, value);
-        }
+        public Vector3 forward => rotation * Vector3.forward;
 
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.FromToRotation(Vector3.right, value);
-        }
+        public Vector3 right => rotation * Vector3.right;
 
         public void SetPositionAndRotation(Vector3 newPosition, Quaternion newRotation)
         {
             rotation = newRotation;
             position = newPosition;
-        }
-
-        public void SetLocalPositionAndRotation(Vector3 newPosition, Quaternion newRotation)
-        {
-            localRotation = newRotation;
-            localPosition = newPosition;
         }
 
         public void Translate(Vector3 translation)
@@ -169,14 +145,6 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(Vector3 direction)
         {
             return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public bool IsChildOf(Transform ancestor)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-                if (t == ancestor)
-                    return true;
-            return false;
         }
     }
 

@@ -12,8 +12,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero => new Vector2(0f, 0f);
-
         public override string ToString() => $"({x:F2}, {y:F2})";
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Zenject (Zenject.DiContainer): a small working container. Bindings are made lazily, on the
 // first resolve; a contract is resolved through the one binding that names it (the container itself is bound
-// to DiContainer); an unbound concrete type is made only through Instantiate. Injection fills the [Inject]
+// to DiContainer); an unbound type is not made. Injection fills the [Inject]
 // fields and properties, then calls the [Inject] methods, base class first, whatever their access.
 using System;
 using System.Collections.Generic;
@@ -34,11 +34,6 @@ namespace Zenject
             return new FromBinder(AddBinding(typeof(T), typeof(T).GetInterfaces()));
         }
 
-        public FromBinder BindInterfacesAndSelfTo<T>()
-        {
-            return new FromBinder(AddBinding(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)).ToArray()));
-        }
-
         public FactoryBinder<TParam1, TParam2, TContract> BindIFactory<TParam1, TParam2, TContract>()
         {
             return new FactoryBinder<TParam1, TParam2, TContract>(AddBinding(null, typeof(IFactory<TParam1, TParam2, TContract>)));
@@ -55,30 +50,6 @@ namespace Zenject
             Assert.That(found.Count > 0, $"Unable to resolve {contract}: nothing is bound to it");
             Assert.That(found.Count == 1, $"Unable to resolve {contract}: {found.Count} bindings match it");
             return Provide(found[0]);
-        }
-
-        // The bound object, or null where nothing is bound to T.
-        public T TryResolve<T>() where T : class
-        {
-            return HasBinding(typeof(T)) ? Resolve<T>() : null;
-        }
-
-        public bool HasBinding(Type contract)
-        {
-            return _bindings.Exists(b => b.Contracts.Contains(contract));
-        }
-
-        // A new object of the type: its constructor's parameters resolved, then injected.
-        public T Instantiate<T>()
-        {
-            return (T)Instantiate(typeof(T));
-        }
-
-        public object Instantiate(Type type)
-        {
-            object made = Construct(type);
-            Inject(made);
-            return made;
         }
 
         public void Inject(object injectable)
@@ -147,7 +118,7 @@ namespace Zenject
 
         private bool TryResolveMember(Type type, InjectAttribute inject, out object value)
         {
-            value = inject.Optional && !HasBinding(type) ? null : Resolve(type);
+            value = inject.Optional && !_bindings.Exists(b => b.Contracts.Contains(type)) ? null : Resolve(type);
             return value != null;
         }
 

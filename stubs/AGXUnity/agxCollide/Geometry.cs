@@ -1,5 +1,5 @@
-// Stand-in for AGX Dynamics (agxCollide.Geometry): the native side of an AGXUnity shape: uuid, name, and
-// the local transform set on it.
+// Stand-in for AGX Dynamics (agxCollide.Geometry): the native side of an AGXUnity shape: uuid and name;
+// the local transform set on it is not read back.
 namespace agxCollide
 {
     public class Geometry
@@ -7,7 +7,6 @@ namespace agxCollide
         internal readonly AGXUnity.Collide.Shape Shape;
         internal uint Id;
         private readonly agx.Uuid _uuid = new agx.Uuid();
-        private agx.AffineMatrix4x4 _localTransform;
 
         internal Geometry(AGXUnity.Collide.Shape shape)
         {
@@ -18,8 +17,8 @@ namespace agxCollide
 
         public string getName() => Shape.name;
 
-        public void setLocalTransform(agx.AffineMatrix4x4 matrix) => _localTransform = matrix;
-
-        public agx.AffineMatrix4x4 getLocalTransform() => _localTransform;
+        public void setLocalTransform(agx.AffineMatrix4x4 matrix)
+        {
+        }
     }
 }

@@ -1,12 +1,10 @@
-// Stand-in for AGX Dynamics (agxDriveTrain.Gear): a fixed gear keeping its ratio.
+// Stand-in for AGX Dynamics (agxDriveTrain.Gear): a fixed gear; the ratio set on it is not read back.
 namespace agxDriveTrain
 {
     public class Gear
     {
-        private double _gearRatio = 1.0;
-
-        public void setGearRatio(double gearRatio) => _gearRatio = gearRatio;
-
-        public double getGearRatio() => _gearRatio;
+        public void setGearRatio(double gearRatio)
+        {
+        }
     }
 }

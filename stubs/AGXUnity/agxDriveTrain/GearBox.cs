@@ -1,15 +1,14 @@
-// Stand-in for AGX Dynamics (agxDriveTrain.GearBox): keeps its gear ratios and selected gear.
+// Stand-in for AGX Dynamics (agxDriveTrain.GearBox): the gear ratios and gear set on it are not read back.
 namespace agxDriveTrain
 {
     public class GearBox
     {
-        private agx.RealVector _gearRatios = new agx.RealVector();
-        private int _gear;
+        public void setGearRatios(agx.RealVector gearRatios)
+        {
+        }
 
-        public void setGearRatios(agx.RealVector gearRatios) => _gearRatios = gearRatios;
-
-        public void setGear(int gear) => _gear = gear;
-
-        public int getGear() => _gear;
+        public void setGear(int gear)
+        {
+        }
     }
 }
