@@ -68,6 +68,20 @@ public class Issue10HudTests
     }
 
     [Fact]
+    public void TransmissionTemperatureNeedleStartsWhenTheVehicleComesAfterTheScreen()
+    {
+        DiContainer container = Issue4WheelLoaderTests.Scene("test_scene").Container;
+        GameObject screen = new GameObject("Screen"); screen.AddComponent<HScreen>();
+        HDES_PI_DP_TransmTemp temp = Panel<HCOM_PI_DP_TransmTemp, HDES_PI_DP_TransmTemp>(screen);
+        temp.transmTempNeedle = new AbstractHComponentDescriptor.Needle { Pivot = new GameObject("Pivot").transform, MinAngle = 40f };
+        container.InjectGameObject(screen);
+        Host.Frame();
+        container.Resolve<IVehicleService>().SpawnMainVehicle(0);
+        Host.Play(2f);
+        Assert.InRange(temp.transmTempNeedle.Pivot.localEulerAngles.z, 39.8f, 40f);
+    }
+
+    [Fact]
     public void PanelsShowTheWheelLoadersGearsSteerThrottleLockParkingBrakeAndFloatingMode()
     {
         GameObject screen = Hud(0);

@@ -41,7 +41,7 @@ public class Issue9WorldTests
                 body.wheelState[i].hit.point = new Vector3(i % 2 == 0 ? -1f : 1f, i < 2 ? 1f : 0f, i < 2 ? 2f : -2f);
             }
             SkinnedMeshRenderer mesh = go.AddComponent<SkinnedMeshRenderer>();
-            mesh.sharedMaterials = new[] { new Material(new Shader("Standard")), new Material(new Shader(GlassShader)) };
+            mesh.sharedMaterials = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find(GlassShader)) };
             go.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
             go.AddComponent<VehiclePhysicsWheels>();
             go.AddComponent<VPTirePressureEmulator>();

@@ -16,7 +16,7 @@ namespace Perception
         private void FixedUpdate()
         {
             Vector3 position = transform.position;
-            bool underCeiling = FindObjectsByType<Collider>().Any(c => c.tag == CeilingTag && c.bounds.min.y > position.y
+            bool underCeiling = FindObjectsByType<Collider>(FindObjectsSortMode.None).Any(c => c.tag == CeilingTag && c.bounds.min.y > position.y
                 && c.bounds.Contains(new Vector3(position.x, c.bounds.center.y, position.z)));
             if (underCeiling != UnderCeiling)
             {

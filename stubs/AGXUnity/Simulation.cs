@@ -18,10 +18,10 @@ namespace AGXUnity
         private void FixedUpdate()
         {
             StepCallbacks.PreStepForward?.Invoke();
-            foreach (Constraint constraint in FindObjectsByType<Constraint>())
+            foreach (Constraint constraint in FindObjectsByType<Constraint>(FindObjectsSortMode.None))
                 constraint.Step(Time.fixedDeltaTime);
             List<GranularBodyPtr> particles = new List<GranularBodyPtr>();
-            foreach (DeformableTerrain terrain in FindObjectsByType<DeformableTerrain>())
+            foreach (DeformableTerrain terrain in FindObjectsByType<DeformableTerrain>(FindObjectsSortMode.None))
                 if (terrain.Native != null)
                     particles.AddRange(terrain.Native.getSoilSimulationInterface().getGranularBodySystem().getParticles());
             Native.getSpace().FindContacts(particles);

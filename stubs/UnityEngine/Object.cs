@@ -77,11 +77,11 @@ namespace UnityEngine
 
         public static T FindAnyObjectByType<T>() where T : Object
         {
-            T[] found = FindObjectsByType<T>();
+            T[] found = FindObjectsByType<T>(FindObjectsSortMode.None);
             return found.Length > 0 ? found[0] : null;
         }
 
-        public static T[] FindObjectsByType<T>() where T : Object
+        public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object
         {
             List<T> found = new List<T>();
             foreach (GameObject go in Host.AllGameObjects())
@@ -119,5 +119,10 @@ namespace UnityEngine
             t.SetPositionAndRotation(position, rotation);
             return copy;
         }
+    }
+
+    public enum FindObjectsSortMode
+    {
+        None
     }
 }

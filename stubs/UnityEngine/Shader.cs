@@ -3,9 +3,11 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public Shader(string name)
+        private Shader(string name)
         {
             this.name = name;
         }
+
+        public static Shader Find(string name) => new Shader(name);
     }
 }

@@ -114,15 +114,15 @@ namespace TellaDor.HUD
                 {
                     velocityValue = tempValue;
 
-                }
-                if (velocityValue == 0)
-                {
-                    _descriptor.velocityText.text = "0.0";
+                    if (velocityValue == 0)
+                    {
+                        _descriptor.velocityText.text = "0.0";
 
-                }
-                else
-                {
-                    _descriptor.velocityText.text = velocityValue.ToString("F1");
+                    }
+                    else
+                    {
+                        _descriptor.velocityText.text = velocityValue.ToString("F1");
+                    }
                 }
             }
             //Work Hours
@@ -154,8 +154,8 @@ namespace TellaDor.HUD
                     {
                         manualGearValue = tempValue;
                     }
+                    _descriptor.gearText1.text = manualGearValue.ToString();
                 }
-                _descriptor.gearText1.text = manualGearValue.ToString();
             }
             //Auto Gear
             if (_telemetryService.TryGetValue(TelemetryId.AutomaticMode, out tempValue) && _descriptor.gearText2 != null && tempValue != autoGearValue)
@@ -163,21 +163,21 @@ namespace TellaDor.HUD
                 if ((KeyState == 0 && IsInitialAnimation == false) || IsEngineRunning == true)
                 {
                     autoGearValue = tempValue;
-                }
-                switch (autoGearValue)
-                {
-                    case 1:
-                        _descriptor.gearText2.text = "N";
-                        break;
-                    case 2:
-                        _descriptor.gearText2.text = "R";
-                        break;
-                    case 3:
-                        _descriptor.gearText2.text = "N";
-                        break;
-                    case 4:
-                        _descriptor.gearText2.text = "F"; 
-                        break;
+                    switch (autoGearValue)
+                    {
+                        case 1:
+                            _descriptor.gearText2.text = "N";
+                            break;
+                        case 2:
+                            _descriptor.gearText2.text = "R";
+                            break;
+                        case 3:
+                            _descriptor.gearText2.text = "N";
+                            break;
+                        case 4:
+                            _descriptor.gearText2.text = "F"; 
+                            break;
+                    }
                 }
             }
 

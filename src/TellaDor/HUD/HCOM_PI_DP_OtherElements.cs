@@ -77,17 +77,17 @@ namespace TellaDor.HUD
 
             if (ObjectUtil.IsNotNull(_descriptor.tractionControlImage))
             {
-                SetActive(_descriptor.tractionControlImage, this.GetValue<bool>(TelemetryId.HandBrake, state));
+                SetActive(_descriptor.tractionControlImage, this.GetValue<bool>(TelemetryId.Overheating, state));
             }
 
             if (ObjectUtil.IsNotNull(_descriptor.machineLockImage))
             {
-                SetActive(_descriptor.machineLockImage, this.GetValue<bool>(TelemetryId.HandBrake, state));
+                SetActive(_descriptor.machineLockImage, this.GetValue<bool>(TelemetryId.GearTortu, state));
             }
 
             if (ObjectUtil.IsNotNull(_descriptor.reverseWarningsImage))
             {
-                SetActive(_descriptor.reverseWarningsImage, this.GetValue<bool>(TelemetryId.HandBrake, state));
+                SetActive(_descriptor.reverseWarningsImage, this.GetValue<bool>(TelemetryId.Overheating, state));
             }
 
             if (ObjectUtil.IsNotNull(_descriptor.retarderImage))
@@ -136,7 +136,7 @@ namespace TellaDor.HUD
             //Top Box
             if (_telemetryService.TryGetValue(TelemetryId.DumpStatus, out tempValue))
             {
-                if (KeyState == 0)
+                if (KeyState == 0 && _descriptor.topBoxImages.Length != 0)
                 {
                     foreach (Image image in _descriptor.topBoxImages)
                     {

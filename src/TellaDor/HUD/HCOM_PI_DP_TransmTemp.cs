@@ -19,6 +19,7 @@ namespace TellaDor.HUD
         [Inject] private VehicleDynamics.IVehicleService _vehicleService;
         [Inject] private ICoroutineService _coroutineService;
         HDES_PI_DP_TransmTemp _descriptor;
+        private IHScreen _screen;
         protected NeedleHandler _needleHandler;
         private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
         private float transmTempValue;
@@ -28,6 +29,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_PI_DP_TransmTemp)descriptor;
+            _screen = screen;
 
             _needleHandler = new NeedleHandler(5f, _telemetryService, coroutineService);
 
@@ -56,6 +58,8 @@ namespace TellaDor.HUD
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
 
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            base.InitializeComponent(_screen, _descriptor);
+            Initialized = true;
         }
 
         protected override void SetInitialValues()

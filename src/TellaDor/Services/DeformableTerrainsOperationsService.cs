@@ -27,8 +27,8 @@ namespace TellaDor.Services
 
         private void Start()
         {
-            _deformableTerrains = new List<DeformableTerrain>(FindObjectsByType<DeformableTerrain>());
-            _heightFields = new List<HeightField>(FindObjectsByType<HeightField>());
+            _deformableTerrains = new List<DeformableTerrain>(FindObjectsByType<DeformableTerrain>(FindObjectsSortMode.None));
+            _heightFields = new List<HeightField>(FindObjectsByType<HeightField>(FindObjectsSortMode.None));
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
             _vehicleService.SubscribeVehicleReady(OnVehicleReady);
@@ -60,7 +60,7 @@ namespace TellaDor.Services
         private void Update()
         {
             float sceneryCargo = 0f;
-            foreach (BucketManager bucketManager in FindObjectsByType<BucketManager>())
+            foreach (BucketManager bucketManager in FindObjectsByType<BucketManager>(FindObjectsSortMode.None))
             {
                 sceneryCargo += bucketManager.GetCurrentLoad();
             }

@@ -29,9 +29,9 @@ namespace TellaDor.Services
             }
             Transform machineTransform = machine.GetComponentInVehicle<Transform>();
             Vector3 place = machineTransform.position + machineTransform.right * DumperDistance;
-            foreach (Vehicle vehicle in UnityEngine.Object.FindObjectsByType<Vehicle>())
+            foreach (Vehicle vehicle in UnityEngine.Object.FindObjectsByType<Vehicle>(FindObjectsSortMode.None))
             {
-                if (Vector3.Distance(vehicle.transform.position, place) < DumperClearance)
+                if (vehicle.gameObject != _dumper && Vector3.Distance(vehicle.transform.position, place) < DumperClearance)
                 {
                     return -1;
                 }
