@@ -98,7 +98,7 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
 
             var collliderGO = new GameObject("AGXBox");
             collliderGO.transform.SetParent(colliders_root.transform, false);
-            unity_collider.gameObject.SetActive(false);
+            unity_collider.enabled = false;
             var agx_collider = collliderGO.AddComponent<Box>();
             agx_collider.HalfExtents = unity_collider.size / 2;
             Vector3 world_center = unity_collider.transform.TransformPoint(unity_collider.center);
@@ -126,7 +126,6 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
         
         var localCenter = bounds.center;
         var world_center = mesh.transform.TransformPoint(localCenter);
-        var center = go.transform.InverseTransformPoint(world_center);
-        colliders_root.transform.SetPositionAndRotation(center, UnityEngine.Quaternion.identity);
+        colliders_root.transform.SetPositionAndRotation(world_center, UnityEngine.Quaternion.identity);
     }
 }

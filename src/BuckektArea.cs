@@ -124,6 +124,7 @@ public class BuckektArea : ScriptComponent
 
         particlesContained = numOfParticles;
         UpdateFillingPercent();
+        SetBonePositionBecauseOfContained();
         bucketManager.AddParticle();
     }
 

@@ -449,7 +449,7 @@ public class BucketManager : BaseVehicleComponent,ILoadManager
     public float GetOptimalLoad() => OptimalLoad;
     public float GetOptimalLoadInTons() => GetOptimalLoad() / 1000.0f;
 
-    public float GetOptimalLoadPercent() => OptimalLoad / currentLoad * 100;
+    public float GetOptimalLoadPercent() => currentLoad / OptimalLoad * 100;
 
     public int GetCurrentNumOfParticles() => particlesContained;
     public int GetMaxPatricles() => maxParticlesAllowed;

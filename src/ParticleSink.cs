@@ -37,4 +37,11 @@ public class ParticleSink : ScriptComponent
             terrain.Native.getSoilSimulationInterface().createSoilParticle().setPosition(new agx.Vec3(Random.Range(-0.4f, 0.4f), 3, Random.Range(-0.4f, 0.4f)));
         }
     }
+
+    protected override void OnDestroy() {
+        if (UniqueGameObject<AGXUnity.Simulation>.HasInstance) {
+            UniqueGameObject<AGXUnity.Simulation>.Instance.StepCallbacks.PostStepForward -= Post;
+        }
+        base.OnDestroy();
+    }
 }

@@ -38,4 +38,11 @@ public class ParticlesCounter : AGXUnity.ScriptComponent
             }
         }
     }
+
+    protected override void OnDestroy() {
+        if (UniqueGameObject<AGXUnity.Simulation>.HasInstance) {
+            UniqueGameObject<AGXUnity.Simulation>.Instance.StepCallbacks.PostStepForward -= Post;
+        }
+        base.OnDestroy();
+    }
 }

@@ -37,4 +37,11 @@ public class ParticlesRemover : AGXUnity.ScriptComponent
             }
         }
     }
+
+    protected override void OnDestroy() {
+        if (UniqueGameObject<AGXUnity.Simulation>.HasInstance) {
+            UniqueGameObject<AGXUnity.Simulation>.Instance.StepCallbacks.PostStepForward -= Post;
+        }
+        base.OnDestroy();
+    }
 }

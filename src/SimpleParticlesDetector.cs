@@ -40,4 +40,11 @@ public class SimpleParticlesDetector : AGXUnity.ScriptComponent
             }
         }
     }
+
+    protected override void OnDestroy() {
+        if (UniqueGameObject<AGXUnity.Simulation>.HasInstance) {
+            UniqueGameObject<AGXUnity.Simulation>.Instance.StepCallbacks.PostStepForward -= Post;
+        }
+        base.OnDestroy();
+    }
 }

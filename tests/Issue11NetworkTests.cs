@@ -84,6 +84,17 @@ public class Issue11NetworkTests
         motor.Speed = 1f;
         Host.Play(1.3f);
         Assert.Equal(hinge.GetCurrentAngle() - 0.6f, Turn(graphic), 3);
+        // Frames longer than the maximum delay: one package is queued at each change and the interpolation goes on.
+        Host.FrameTime = 0.6f;
+        try
+        {
+            Host.Frames(4);
+        }
+        finally
+        {
+            Host.FrameTime = 0.02f;
+        }
+        Assert.InRange(Turn(graphic), hinge.GetCurrentAngle() - 1.2f, hinge.GetCurrentAngle() - 0.6f);
     }
 
     [Fact]
@@ -155,7 +166,8 @@ public class Issue11NetworkTests
         Box box = spawnedRock.GetComponentInChildren<Box>();
         Assert.Equal(new Vector3(1f, 2f, 3f), box.HalfExtents);
         Assert.Equal("TMColliderAGX", box.GetComponent<CollisionGroups>().Groups.Single().Tag);
-        Assert.False(spawnedRock.transform.Find("Collider").gameObject.activeSelf);
+        BoxCollider spawnedCollider = spawnedRock.transform.Find("Collider").GetComponent<BoxCollider>();
+        Assert.True(spawnedCollider.gameObject.activeSelf && !spawnedCollider.enabled);
         Assert.Null(GameObject.Find("Rock2"));
     }
 }

@@ -48,6 +48,8 @@ public class Issue6SoilTests
     public void DumperBucketFillsItsAreasLoadsTheSuspensionEmptiesWhenTippedAndTakesKeypadShares()
     {
         GameObject dumper = Machine(1, "test_scene", out DeformableTerrain terrain, out _);
+        Transform bone = new GameObject("Bone").transform;
+        Field(dumper.GetComponent<BucketAreasManager>().bucketAreas[4], "boneReference", new[] { bone });
         Host.Frame();
         BucketManager bucket = dumper.GetComponent<BucketManager>();
         BuckektArea[] areas = dumper.GetComponent<BucketAreasManager>().bucketAreas;
@@ -61,6 +63,7 @@ public class Issue6SoilTests
         Assert.Empty(Particles(terrain).getParticles());
         Assert.Equal(3900f, bucket.GetCurrentLoad());
         Assert.Equal(1300f / 90f, bucket.LoadPercent, 3);
+        Assert.Equal(3900f / 240f, bucket.GetOptimalLoadPercent(), 3);
         Assert.Equal(8000f + 3900f, bucket.bucketRB.MassProperties.Mass.Value);
         Assert.True(Part<Transform>(dumper, "DumpBody/SandMound1").gameObject.activeSelf);
         Assert.Equal(-0.05f, Part<LockController>(dumper, "FrontSuspension").Position, 4);
@@ -85,6 +88,8 @@ public class Issue6SoilTests
         Assert.Equal(100f, bucket.LoadPercent);
         Host.Frame(KeyCode.Keypad2);
         Assert.Equal(50f, bucket.LoadPercent);
+        Transform body = areas[4].transform.parent; // 5 particles an area, 0.15 m each
+        Assert.True(body.up * 0.75f + body.forward * 0.45f == bone.position);
         Host.Frame(KeyCode.Keypad0);
         Assert.Equal(0f, bucket.LoadPercent);
         bucket.SetPercentBucket(0.5f);

@@ -1,5 +1,5 @@
 // Stand-in for AGX Dynamics for Unity (AGXUnity.ScriptComponent): the base of AGX components; Initialize()
-// runs once, from GetInitialized or right before Start.
+// runs once, from GetInitialized or right before Start; OnDestroy for the components' own teardown.
 using UnityEngine;
 
 namespace AGXUnity
@@ -17,6 +17,10 @@ namespace AGXUnity
         }
 
         public agxSDK.Simulation GetSimulation() => Simulation.Instance.Native;
+
+        protected virtual void OnDestroy()
+        {
+        }
 
         internal override void BeforeStart()
         {

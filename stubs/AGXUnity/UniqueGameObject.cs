@@ -1,5 +1,5 @@
 // Stand-in for AGX Dynamics for Unity (AGXUnity.UniqueGameObject<T>): a scene singleton, found or created
-// on a new GameObject on first use (and again once its object is destroyed).
+// on a new GameObject on first use (and again once its object is destroyed); HasInstance while it lives.
 using UnityEngine;
 
 namespace AGXUnity
@@ -7,6 +7,8 @@ namespace AGXUnity
     public class UniqueGameObject<T> : ScriptComponent where T : ScriptComponent
     {
         private static T _instance;
+
+        public static bool HasInstance => _instance;
 
         public static T Instance
         {
