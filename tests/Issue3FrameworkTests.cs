@@ -152,6 +152,9 @@ public class Issue3FrameworkTests
         Assert.Equal(new Vector3(10f, 0f, 0f), fake.transform.position);
         agx.Vec3 armAt = arm.Native.getPosition();
         Assert.Equal((-10.0, 2.0, 0.0), (armAt.x(), armAt.y(), armAt.z()));
+        fake.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        rigidbody.AddRelativeForce(new Vector3(0f, 0f, 50f));
+        Assert.Equal((float)System.Math.Sqrt(20), rigidbody.SpeedInMeterPerSecond(), 4);
 
         Tags[] seen = null;
         rigidbody.OnAlgoryxCollision += (contact, tags) => seen = tags;

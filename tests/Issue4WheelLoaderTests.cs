@@ -87,6 +87,11 @@ public class Issue4WheelLoaderTests
         Host.Frames(10);
         Assert.True(boom.GetCurrentAngle() > 0.2f);
         Assert.True(Part<Constraint>(loader, "BucketPrismatic").GetCurrentAngle() < -0.02f);
+        HydraulicLock hydraulics = loader.GetComponent<HydraulicLock>();
+        hydraulics.IsLocked = true;
+        Host.Frame();
+        Assert.True(boom.GetComponent<LockController>().Enable);
+        hydraulics.IsLocked = false;
         Host.Frames(100);
         Assert.Equal(3f, boom.GetCurrentAngle());
         Assert.True(boom.GetComponent<LockController>().Enable);
@@ -96,7 +101,7 @@ public class Issue4WheelLoaderTests
         Host.Frame();
         Assert.True(Part<LockController>(loader, "BucketPrismatic").Enable);
 
-        loader.GetComponent<HydraulicLock>().IsLocked = true;
+        hydraulics.IsLocked = true;
         controller.NormalizedBoomSpeedCmd = -1f;
         Host.Frames(5);
         Assert.Equal(3f, boom.GetCurrentAngle());
@@ -122,8 +127,12 @@ public class Issue4WheelLoaderTests
         Host.Frame(KeyCode.N);
         Assert.False(gearBox.clutch.isEngaged());
         Assert.Equal(0f, gearBox.currentGearRatio);
+        Assert.Equal(0, gearBox.Gear());
+        Field(gearBox, "rGearRatios", new[] { -4f });
         Host.Frame(KeyCode.R);
+        Host.Frame();
         Assert.Equal(-4f, gearBox.currentGearRatio);
+        Assert.Equal(-1, gearBox.Gear());
         Assert.Equal(GearboxAutomaticGear.R, gearBox.GetAutomaticMode());
     }
 
@@ -133,14 +142,18 @@ public class Issue4WheelLoaderTests
         GameObject loader = Spawn(0);
         WheelLoaderController controller = loader.GetComponent<WheelLoaderController>();
         Host.Frame(KeyCode.I);
-        Host.Frames(40, KeyCode.UpArrow, KeyCode.LeftArrow);
+        Host.Frames(40, KeyCode.UpArrow, KeyCode.RightArrow);
         Host.Frames(2);
         Host.Frame(KeyCode.Alpha1, KeyCode.Alpha5);
         Host.Frame(KeyCode.Alpha2, KeyCode.Alpha6);
-        float boomTop = controller.KickoutBoomTopPosSaved;
+        // Saved as top or bottom by the side of the middle of its cylinder's range: boom at 35 deg below, bucket at -7 deg above.
         float bucketTop = controller.KickoutBucketTopPosSaved;
-        Assert.Equal(controller.BoomValue, boomTop);
-        Assert.True(bucketTop > 2f);
+        Assert.Equal((controller.BoomValue, controller.BucketValue), (controller.KickoutBoomBottomPosSaved, bucketTop));
+        Host.Frames(60, KeyCode.UpArrow, KeyCode.RightArrow);
+        Host.Frame(KeyCode.Alpha2, KeyCode.Alpha6);
+        float boomTop = controller.KickoutBoomTopPosSaved;
+        float bucketBottom = controller.KickoutBucketBottomPosSaved;
+        Assert.Equal((controller.BoomValue, controller.BucketValue), (boomTop, bucketBottom));
         Host.Frames(10, KeyCode.DownArrow, KeyCode.RightArrow);
         Assert.True(controller.BoomValue < boomTop - 5f);
 
@@ -148,6 +161,10 @@ public class Issue4WheelLoaderTests
         Host.Play(8f);
         Assert.Equal(boomTop, controller.BoomValue, 1);
         Assert.Equal(bucketTop, controller.BucketValue, 0);
+        Assert.Equal(0f, Part<TargetSpeedController>(loader, "BucketPrismatic").Speed);
+        Host.Frame(KeyCode.Alpha8);
+        Host.Play(8f);
+        Assert.Equal(bucketBottom, controller.BucketValue, 0);
 
         Host.Frame(KeyCode.G);
         Assert.True(controller.FloatingMode);

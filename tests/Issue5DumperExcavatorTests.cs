@@ -71,6 +71,12 @@ public class Issue5DumperExcavatorTests
         Host.Frames(3);
         Assert.Equal(LowProfileGearBox.Gears.THIRD, gearBox.currentGear);
         Assert.Equal(3, (int)gearBox.currentGear);
+        gearBox.DesiredGearDown();
+        gearBox.rmpsReference = 800;
+        Host.Frame();
+        Assert.Equal(LowProfileGearBox.Gears.SECOND, gearBox.currentGear);
+        gearBox.LeverGearChanged(LPR2900GearBox.LeverGears.FOURTH);
+        Assert.Equal(4, gearBox.Gear());
     }
 
     [Fact]
@@ -116,6 +122,10 @@ public class Issue5DumperExcavatorTests
         Host.Play(1f);
         float tipping = controller.GetNormalizedBucketAngle();
         Assert.InRange(tipping, 0.05f, 0.99f);
+        dumper.GetComponent<HydraulicLock>().IsLocked = true;
+        Host.Frame();
+        Assert.True(Part<LockController>(dumper, "DumpHinge").Enable);
+        dumper.GetComponent<HydraulicLock>().IsLocked = false;
         Host.Play(10f);
         Assert.Equal(1f, controller.GetNormalizedBucketAngle());
         controller.NormalizedDumpSpeedCmd = 0f;
@@ -140,6 +150,10 @@ public class Issue5DumperExcavatorTests
         Assert.Equal(-Part<Constraint>(excavator, "BucketHinge").GetCurrentAngle() * Mathf.Rad2Deg, controller.BucketValue);
         Assert.True(controller.BucketValue < -5f);
         Assert.False(controller.IsUnloading);
+        excavator.GetComponent<HydraulicLock>().IsLocked = true;
+        Host.Frame();
+        Assert.True(Part<LockController>(excavator, "BucketHinge").Enable);
+        excavator.GetComponent<HydraulicLock>().IsLocked = false;
         Host.Play(10f);
         Assert.True(controller.IsUnloading);
         controller.NormalizedBucketSpeedCmd = -1f;

@@ -113,6 +113,9 @@ public class Issue8RoadDriveTests
         Host.Play(6f);
         Assert.Equal(0, engaged);
         gearbox.SetAutomaticMode((int)GearboxAutomaticGear.N);
+        body.speed = -5f;
+        Host.Play(6f);
+        body.speed = 0f;
         Host.Play(1.9f);
         Assert.Equal(0, engaged);
         Host.Play(3.2f);
@@ -215,6 +218,10 @@ public class Issue8RoadDriveTests
         drum.transform.SetParent(body.transform);
         body.gameObject.AddComponent<MixerDescriptor>().mixerObj = drum;
         MixerController mixer = body.gameObject.AddComponent<MixerController>();
+        MixerController noDrum = RoadVehicle().gameObject.AddComponent<MixerController>();
+        noDrum.SetMixerOn(true);
+        Host.Frame();
+        noDrum.SetMixerOn(false);
 
         mixer.SetMixerOn(true);
         Host.Play(0.5f);

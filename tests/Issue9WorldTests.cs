@@ -151,6 +151,12 @@ public class Issue9WorldTests
         Assert.Equal(0f, inclinometer.Rolling, 3);
         Assert.Equal(20f, inclinometer.MaxRolling, 3);
         Assert.Equal(10f, inclinometer.MaxPitching, 3);
+
+        VPVehicleController noWheels = Issue8RoadDriveTests.RoadVehicle();
+        noWheels.wheelState = new WheelState[2];
+        _container.InjectGameObject(noWheels.gameObject.AddComponent<InclinometerComponent>().gameObject);
+        Host.Frame();
+        Assert.Equal(0f, noWheels.GetComponent<InclinometerComponent>().Slope);
     }
 
     [Fact]
@@ -194,6 +200,9 @@ public class Issue9WorldTests
         Assert.Equal(1f, glass.GetFloat("_Wetness"));
         windshield.SetInteriorGlassState(GLASS_STATE.FOGGED);
         Assert.Equal(1f, glass.GetFloat("_Fog"));
+        Service.SpawnMainVehicle(0);
+        Host.Frame();
+        Assert.Equal(1f, Service.MainVehicle.GetComponentInVehicle<SkinnedMeshRenderer>().sharedMaterials[1].GetFloat("_Wetness"));
 
         GameObject roof = new GameObject("roof") { tag = VehiclePerceptionController.CeilingTag }; roof.AddComponent<BoxCollider>();
         roof.transform.position = new Vector3(0f, 4f, 0f);

@@ -54,6 +54,7 @@ namespace VehicleDynamics
         {
             if (_hydraulicLock != null && _hydraulicLock.IsLocked)
             {
+                LockConstraints();
                 return;
             }
 

@@ -40,9 +40,9 @@ namespace VehicleDynamics
         {
             middleGearRatio = minGearRatio + (maxGearRatio - minGearRatio) * 0.5f;
             middleRpms = minRPMS + (maxRPMS - minRPMS) * 0.5f;
-            InitializeGear();
-
             ActiveTurtleMode();
+
+            InitializeGear();
 
             print("Excavator gearbox intialized");
         }

@@ -13,9 +13,9 @@ namespace VehicleDynamics
         public enum LeverGears
         {
             MANUAL = 0,
-            SECOND = 1,
-            THIRD = 2,
-            FOURTH = 3
+            SECOND = 2,
+            THIRD = 3,
+            FOURTH = 4
         }
 
         #region Interface
@@ -72,7 +72,7 @@ namespace VehicleDynamics
 
         public void DesiredGearDown()
         {
-            if (currentDesiredGear > Gears.THIRD)
+            if (currentDesiredGear > Gears.FIRST)
             {
                 DesiredGearChanged(--currentDesiredGear);
             }
@@ -188,7 +188,7 @@ namespace VehicleDynamics
             currentGear = gear;
 
             ClucthPressed();
-            AGXgearBox.setGear((int) currentGear);
+            AGXgearBox.setGear((int) currentGear + 1); // 1 is neutral gear
             ClucthReleased();
         }
 

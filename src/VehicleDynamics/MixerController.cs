@@ -53,9 +53,11 @@ namespace VehicleDynamics
                     actualRotation = 0;
                 }
 
-                _mixerDescriptor.mixerObj.transform.Rotate(0, 0,
-                    actualRotation * Time.deltaTime);
-            
+                if (mixerDescriptor != null)
+                {
+                    _mixerDescriptor.mixerObj.transform.Rotate(0, 0,
+                        actualRotation * Time.deltaTime);
+                }
             }
             else
             {

@@ -118,10 +118,10 @@ namespace VehicleDynamics
             }
             else if (leverGear == LeverGears.R)
             {
-                if (index < numOfGears - 1)
+                if (index < rGearRatios.Length - 1)
                     return MathUtils.Scale((currentGear % 1f), 0, 1, rGearRatios[index], rGearRatios[index + 1]);
                 else
-                    return rGearRatios[numOfGears - 1];
+                    return rGearRatios[rGearRatios.Length - 1];
             }
 
             return 0;
@@ -206,7 +206,7 @@ namespace VehicleDynamics
         /// <summary>
         /// Returns the current gear (gear < 0 to reverse gears, gear == 0 for neutral gear, gear > 0 to forward gears).
         /// </summary>
-        public int Gear() => (int)currentGear + 1;
+        public int Gear() => leverGear == LeverGears.N ? 0 : (leverGear == LeverGears.R ? -1 : 1) * ((int)currentGear + 1);
 
         /// <summary>
         /// Returns true if the gearbox is running some ongoing gear shifting.

@@ -76,6 +76,7 @@ namespace VehicleDynamics.AGX
         {
             if (_hydraulicLock != null && _hydraulicLock.IsLocked)
             {
+                LockConstraints();
                 return;
             }
 

@@ -316,6 +316,7 @@ namespace VehicleDynamics.AGX
         {
             if (IsHydraulicLocked())
             {
+                LockConstraints();
                 return;
             }
 
@@ -471,8 +472,8 @@ namespace VehicleDynamics.AGX
         {
             if (KickoutBoomButtonActive)
             {
-                var halfRange = (_boomRangeController.Range.Max - _boomRangeController.Range.Min) * 0.5f;
-                if (BoomValue >= halfRange)
+                var midRange = (_boomRangeController.Range.Max + _boomRangeController.Range.Min) * 0.5f;
+                if (BoomPrismatic.GetCurrentAngle() >= midRange)
                 {
                     SaveKickoutBoomTopPos();
                 }
@@ -589,8 +590,8 @@ namespace VehicleDynamics.AGX
         {
             if (KickoutBucketButtonActive)
             {
-                var halfRange = (_bucketRangeController.Range.Max - _bucketRangeController.Range.Min) * 0.5f;
-                if (BucketValue >= halfRange)
+                var midRange = (_bucketRangeController.Range.Max + _bucketRangeController.Range.Min) * 0.5f;
+                if (BucketPrismatic.GetCurrentAngle() >= midRange)
                 {
                     SaveKickoutBucketTopPos();
                 }
@@ -641,12 +642,13 @@ namespace VehicleDynamics.AGX
         {
             if (BucketValue != bucketTarget)
             {
-                _boomLockController.Enable = false;
+                _bucketLockController.Enable = false;
                 var diff = bucketTarget - BucketValue;
                 var absDif = Mathf.Abs(diff);
                 var signDif = Mathf.Sign(diff);
                 if (absDif < 0.01f)
                 {
+                    LockConstraint(BucketPrismatic, _bucketSpeedController, _bucketLockController);
                     return;
                 }
 

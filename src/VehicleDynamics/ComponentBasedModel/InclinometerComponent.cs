@@ -33,6 +33,12 @@ namespace VehicleDynamics.ComponentBasedModel
 			this._vehicleService.OnCompletedSpawn += this.OnCompletedSpawn;
 		}
 
+		public override void Shutdown()
+		{
+			this._vehicleService.OnStartSpawn -= this.OnStartSpawn;
+			this._vehicleService.OnCompletedSpawn -= this.OnCompletedSpawn;
+		}
+
 		private void OnStartSpawn()
 		{
 			this._isRespawnVehicle = true;
@@ -80,7 +86,7 @@ namespace VehicleDynamics.ComponentBasedModel
 
 		public override void OnFixedUpdate()
 		{
-			if (!this._initialized || this._vehicleBase.wheelState == null || this._vehicleBase.wheelState.Length == 0 || this._isRespawnVehicle)
+			if (!this._initialized || this._vehicleBase.wheelState == null || this._vehicleBase.wheelState.Length == 0 || this._wheelIndexFront < 0 || this._wheelIndexRear < 0 || this._isRespawnVehicle)
 			{
 				this.Slope = 0f;
 				this.Grade = 0f;

@@ -352,6 +352,8 @@ namespace VehicleDynamics.ComponentBasedModel
 
             _inputService?.UnsubscribeButtonPressed(OnClaxonPressed, HornInputAction);
             _inputService?.UnsubscribeButtonPressed(OnEndOfTruckPressed, EndOfTruck);
+            _deformableTerrainsService.OnServiceReady -= OnDeformableTerrainsServiceReady;
+            _vehicleService.OnServiceReady -= OnVehicleServiceReady;
             
             if (_sceneryCargoManager != null)
             {

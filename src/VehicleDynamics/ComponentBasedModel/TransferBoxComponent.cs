@@ -38,7 +38,7 @@ namespace VehicleDynamics.ComponentBasedModel
 
 		public override void OnFixedUpdate()
 		{
-			if (ObjectUtil.IsNull(this._vehicleController) || this._vehicleController.speed > SpeedLimit)
+			if (ObjectUtil.IsNull(this._vehicleController) || Mathf.Abs(this._vehicleController.speed) > SpeedLimit)
 			{
 				return;
 			}

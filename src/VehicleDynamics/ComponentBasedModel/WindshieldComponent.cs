@@ -74,6 +74,10 @@ namespace VehicleDynamics.ComponentBasedModel
 			_materialInitialized = false;
 			_environmentService.OnWeather -= OnWeather;
 			_environmentService.OnIntensity -= OnIntensity;
+			if (_vehiclePerceptionController != null)
+			{
+				_vehiclePerceptionController.OnCeilingChanged -= OnCeilingChanged;
+			}
 			GlassHelper.DisabledOnWeather();
 			_glassHelper = null;
 		}
@@ -106,6 +110,7 @@ namespace VehicleDynamics.ComponentBasedModel
 					break;
 			}
 
+			OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
 			_initialized = true;
 		}
 
@@ -122,12 +127,12 @@ namespace VehicleDynamics.ComponentBasedModel
 
 		private void OnWeather(EnvironmentParams.TWeather weather)
 		{
-			GlassHelper.OnWeather(weather);
+			GlassHelper?.OnWeather(weather);
 		}
 
 		private void OnIntensity(EnvironmentParams.TIntensity value) 
 		{
-			GlassHelper.OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
+			GlassHelper?.OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
 		}
 
 		#endregion

@@ -82,7 +82,7 @@ namespace VehicleDynamics.Components
 
         public void AddRelativeForce(Vector3 forceVector)
         {
-            _vehicleRigidbody.Native.addForce(forceVector.ToVec3());
+            _vehicleRigidbody.Native.addForce(_vehicleRigidbodyTransform.TransformDirection(forceVector).ToHandedVec3());
         }
 
         public void AddChildAndResetItsLocalPositionAndRotation(Transform other)

@@ -26,6 +26,11 @@ namespace VehicleDynamics.Sensor
                 int value = throtle.GetThrotle();
                 CheckThrotle(value);
             }
+            else
+            {
+                isIdling = false;
+                hasIntertia = false;
+            }
         }
 
         private void CheckThrotle(int value)
@@ -38,7 +43,7 @@ namespace VehicleDynamics.Sensor
             }
             else
             {
-                if (_vehicleBase.speed > 1)
+                if (Mathf.Abs(_vehicleBase.speed) > 1)
                 {
                     isIdling = false;
                     hasIntertia = true;

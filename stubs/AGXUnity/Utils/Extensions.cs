@@ -12,8 +12,6 @@ namespace AGXUnity.Utils
 
         public static agx.Quat ToHandedQuat(this Quaternion q) => new agx.Quat(-q.x, q.y, q.z, -q.w);
 
-        public static agx.Vec3 ToVec3(this Vector3 v) => new agx.Vec3(v.x, v.y, v.z);
-
         public static uint To32BitFnv1aHash(this string str)
         {
             uint hash = 2166136261;
