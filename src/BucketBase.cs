@@ -34,4 +34,13 @@ public partial class BucketBase : ScriptComponent
         }
     }
 
+    protected override void OnDestroy()
+    {
+        if (AGXUnity.Simulation.HasInstance)
+        {
+            AGXUnity.Simulation.Instance.StepCallbacks.PostStepForward -= Post;
+        }
+        base.OnDestroy();
+    }
+
 }

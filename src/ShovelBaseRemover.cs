@@ -45,6 +45,15 @@ public partial class ShovelBaseRemover : ScriptComponent
         }
     }
 
+    protected override void OnDestroy()
+    {
+        if (Simulation.HasInstance)
+        {
+            Simulation.Instance.StepCallbacks.PostStepForward -= Post;
+        }
+        base.OnDestroy();
+    }
+
 
 
    
