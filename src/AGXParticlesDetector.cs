@@ -28,7 +28,7 @@ public class AGXParticlesDetector : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        if (!(bool)terrain)
+        if (!terrain)
         {
             terrain = FindAnyObjectByType<DeformableTerrain>();
             if (terrain)
@@ -48,7 +48,7 @@ public class AGXParticlesDetector : MonoBehaviour
     public void InitParticlesDetector()
     {
 
-        if (!(bool)terrain)
+        if (!terrain)
         {
             terrain = FindAnyObjectByType<DeformableTerrain>();
             if (terrain)

@@ -105,7 +105,7 @@ public class BucketManager : BaseVehicleComponent,ILoadManager
             var numAreas = bucketAreasManager.bucketAreas.Length;
             var maxParticlesAreaAllowed = (int)Mathf.Ceil(maxParticlesAllowed / (float)numAreas); // Max particles allowed along each area
             maxParticlesAllowed = (maxParticlesAreaAllowed) * numAreas; // Recalculate the total because when divided the result can be float number
-            emptyingCoeficient = maxParticlesAllowed / (float)timeMaxToDownload;
+            emptyingCoeficient = maxParticlesAllowed / timeMaxToDownload;
             AreaHeightIncresedPerParticle = maxHeightDeltaReachesPerArea / maxParticlesAreaAllowed; // incresed value per particle
 
             int idx = 0;

@@ -107,7 +107,7 @@ namespace VehicleDynamics
 
         private float GetDesiredGearRatio()
         {
-            int index = (int) Mathf.FloorToInt(currentGear);
+            int index = Mathf.FloorToInt(currentGear);
 
             if (leverGear == LeverGears.F)
             {

@@ -33,7 +33,7 @@ namespace VehicleDynamics.AGX
             _leftWheelLockController.GetInitialized<LockController>();
             _rightWheelLockController.GetInitialized<LockController>();
 
-            maxRad = (float) agx.agxSWIG.degreesToRadians((double) MaxTurnDegrees);
+            maxRad = (float) agx.agxSWIG.degreesToRadians(MaxTurnDegrees);
             Effectiveness = 1f;
         }
 

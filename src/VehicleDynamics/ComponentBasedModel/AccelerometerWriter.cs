@@ -36,9 +36,9 @@ namespace VehicleDynamics.ComponentBasedModel
 
         public void Write()
         {
-            bus.Write(DataBusKey.UserAcceleration, (float)Math.Round((double)(component.Acceleration.magnitude / _gravityMagnitude), 2));
+            bus.Write(DataBusKey.UserAcceleration, (float)Math.Round(component.Acceleration.magnitude / _gravityMagnitude, 2));
             bus.Write(DataBusKey.CollisionAcceleration, _hasWrite ? _valueToWrite : 0);
-            bus.Write(DataBusKey.CollisionAccelerationAverage, (float)Math.Round((double)(component.CollisionAccelerationAverage / _gravityMagnitude),2));
+            bus.Write(DataBusKey.CollisionAccelerationAverage, (float)Math.Round(component.CollisionAccelerationAverage / _gravityMagnitude,2));
             _hasWrite = false;
         }
 

@@ -40,10 +40,10 @@ namespace VehicleDynamics.ComponentBasedModel
 				_environmentService.OnServiceReady += OnEnvironmentServiceReady;
 			}
 
-			if (((TellaDor.Services.IService)_vehicleService).IsServiceReady) {
+			if (_vehicleService.IsServiceReady) {
 				OnVehicleServiceReady(null);
 			} else {
-				((TellaDor.Services.IService)_vehicleService).OnServiceReady += OnVehicleServiceReady;
+				_vehicleService.OnServiceReady += OnVehicleServiceReady;
 			}
 		}
 

@@ -33,7 +33,7 @@ namespace VehicleDynamics.Sensor
         */
         public void Sample()
         {
-            meters += Mathf.Abs((float)Utils.SpeedInMeterPerSecond(vehicle)) * Time.deltaTime;
+            meters += Mathf.Abs(Utils.SpeedInMeterPerSecond(vehicle)) * Time.deltaTime;
             kilometers = meters / 1000;
             distanceRecorder = distanceAtStart + kilometers;
         }
