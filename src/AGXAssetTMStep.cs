@@ -37,13 +37,13 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
         {
             if (asset.AgxPhysics)
             {
-                goCreationService.GetEntity(asset.Prefab, new System.Action<UnityEngine.GameObject>((UnityEngine.GameObject loadedObject) =>
+                goCreationService.GetEntity(asset.Prefab, loadedObject =>
                 {
-                    goCreationService.NetCreate(loadedObject, new System.Action<UnityEngine.GameObject>((UnityEngine.GameObject spawned) =>
+                    goCreationService.NetCreate(loadedObject, spawned =>
                     {
                         OnAGXAssetSpawned(asset, spawned);
-                    }));
-                }));
+                    });
+                });
             }
         }
     }

@@ -97,7 +97,6 @@ namespace VehicleDynamics.ComponentBasedModel
 			this.SaveCurrentCycle();
 			this.ResetCounters();
 			this._closingCycle = false;
-			yield break;
 		}
 
 		private void SaveCurrentCycle()

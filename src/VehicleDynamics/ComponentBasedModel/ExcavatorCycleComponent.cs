@@ -10,7 +10,6 @@ namespace VehicleDynamics.ComponentBasedModel
 			{
 				this.currentLoadCycle.TruckTime = Time.unscaledTime - this._initialCycleTime;
 				this.UpdatedCurrentSubcycle();
-				return;
 			}
 		}
 
@@ -20,7 +19,6 @@ namespace VehicleDynamics.ComponentBasedModel
 			{
 				this.currentLoadSubcycle.CycleTime = Time.unscaledTime - this._initialSubcycleTime;
 				this.currentLoadSubcycle.CycleLoad = this._maxCargoLoadedSubcycle;
-				return;
 			}
 		}
 	}

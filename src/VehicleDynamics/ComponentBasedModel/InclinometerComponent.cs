@@ -24,7 +24,7 @@ namespace VehicleDynamics.ComponentBasedModel
 		private void Inject(IVehicleService vehicleService)
 		{
 			this._vehicleService = vehicleService;
-			this._vehicleService.SubscribeVehicleReady(new Action(this.OnVehicleReady));
+			this._vehicleService.SubscribeVehicleReady(this.OnVehicleReady);
 		}
 
 		private void OnVehicleReady()

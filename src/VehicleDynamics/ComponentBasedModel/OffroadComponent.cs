@@ -49,25 +49,11 @@ namespace VehicleDynamics.ComponentBasedModel
 		{
 			if (this.IsOffroad)
 			{
-				Action<int> onOffroad = this.OnOffroad;
-				if (onOffroad == null)
-				{
-					return;
-				}
-
-				onOffroad(this._numWheelsOffroad);
-				return;
+				this.OnOffroad?.Invoke(this._numWheelsOffroad);
 			}
 			else
 			{
-				Action onOnroad = this.OnOnroad;
-				if (onOnroad == null)
-				{
-					return;
-				}
-
-				onOnroad();
-				return;
+				this.OnOnroad?.Invoke();
 			}
 		}
 
@@ -81,11 +67,10 @@ namespace VehicleDynamics.ComponentBasedModel
 				if (wheelState.groundMaterial != null)
 				{
 					this.WheelsStateList[i].Allowed = false;
-					PhysicMaterial[] allowedSceneMaterials = this._allowedSceneMaterials;
 					int j = 0;
-					while (j < allowedSceneMaterials.Length)
+					while (j < this._allowedSceneMaterials.Length)
 					{
-						if (allowedSceneMaterials[j] == wheelState.groundMaterial.physicMaterial)
+						if (this._allowedSceneMaterials[j] == wheelState.groundMaterial.physicMaterial)
 						{
 							this.WheelsStateList[i].Allowed = true;
 							break;

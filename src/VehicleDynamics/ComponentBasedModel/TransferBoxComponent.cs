@@ -62,26 +62,18 @@ namespace VehicleDynamics.ComponentBasedModel
 			yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
 			this._currentEngagedType = this._currentInputType;
 			this.TransferBoxEngaged = (int)this._currentEngagedType;
-			Action onTransferBoxEngaged = this.OnTransferBoxEngaged;
-			if (onTransferBoxEngaged != null)
-			{
-				onTransferBoxEngaged();
-			}
+			this.OnTransferBoxEngaged?.Invoke();
 
 			this._inEngageProcess = false;
 			this._vehicleController.centerDifferential.gearRatio = this._gearsRatioInput;
 			if (this._currentEngagedType.Equals(VehicleDynamics.Input.TransferBoxInput.InputType.NEUTRAL))
 			{
-				int num = Utils.Float2ODBII(1f, 10000f);
-				this._vehicleBase.data.Set(Channel.Input, 4, num);
+				this._vehicleBase.data.Set(Channel.Input, InputData.Clutch, Utils.Float2ODBII(1f, 10000f));
 			}
 			else
 			{
-				int num2 = Utils.Float2ODBII(0f, 10000f);
-				this._vehicleBase.data.Set(Channel.Input, 4, num2);
+				this._vehicleBase.data.Set(Channel.Input, InputData.Clutch, Utils.Float2ODBII(0f, 10000f));
 			}
-
-			yield break;
 		}
 
 		private void OnDisable()

@@ -7,8 +7,7 @@ namespace VehicleDynamics.ComponentBasedModel
 		public override void InitWithDependencies()
 		{
 			base.InitWithDependencies();
-			int num = Utils.Float2ODBII(1f, 10000f);
-			this._vehicleBase.data.Set(Channel.Input, 4, num);
+			this._vehicleBase.data.Set(Channel.Input, InputData.Clutch, Utils.Float2ODBII(1f, 10000f));
 		}
 	}
 }
