@@ -24,9 +24,9 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
     const string AGXColliderTag = "TMColliderAGX";
 
 
-    public override void InitializeInScene(IExerciseConfiguration _exerciseConfiguration)
+    public override void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
     {
-        CreateAssets(_exerciseConfiguration);
+        CreateAssets(exerciseConfiguration);
     }
 
 
@@ -54,10 +54,10 @@ public class AGXAssetTMStep : BaseTrainingManagerStep
 
         if(ObjectUtil.IsNotNull(spawned.GetComponent<MultiTag>()) && spawned.GetComponent<MultiTag>().Tags.Contains(Tags.AGXBucketProp))
         {
-            if (spawned.TryGetComponent<AGXUnity.RigidBody>(out var RB1))
+            if (spawned.TryGetComponent<AGXUnity.RigidBody>(out var rigidBody))
             {
-                RB1.Native.setPosition(AGXUnity.Utils.Extensions.ToHandedVec3(asset.Position));
-                RB1.Native.setRotation(AGXUnity.Utils.Extensions.ToHandedQuat(asset.Angle.EulerToQuat()));
+                rigidBody.Native.setPosition(AGXUnity.Utils.Extensions.ToHandedVec3(asset.Position));
+                rigidBody.Native.setRotation(AGXUnity.Utils.Extensions.ToHandedQuat(asset.Angle.EulerToQuat()));
                 InitializeAsset(spawned);
                 return;
             }

@@ -393,9 +393,9 @@ public class AGXWheelSync : NetAuthorityBehaviour
 
     private void SetWheelTransform(int index, float angPos, float steerAngle, float t)
     {
-        float ang1 = angPos * Mathf.Rad2Deg;
+        float angPosDegrees = angPos * Mathf.Rad2Deg;
 
-        wheels[index].GraphicWheel.localRotation = Quaternion.Euler(ang1, steerAngle, 0);
+        wheels[index].GraphicWheel.localRotation = Quaternion.Euler(angPosDegrees, steerAngle, 0);
     }
 
     #endregion

@@ -333,10 +333,10 @@ public class BucketManager : BaseVehicleComponent,ILoadManager
                     {
 
                         var positionGeneration = bucketAreasManager.emptyingParticlesGenerator.transform.position;
-                        var random1 = UnityEngine.Random.Range(-bucketHalfWidth, bucketHalfWidth); // Generate random particle position along the bucket front in X(Width) and Z (Donw/Up) axis 
-                        var random2 = UnityEngine.Random.Range(-bucketHalfWidth, bucketHalfWidth);
-                        positionGeneration.x += random1;
-                        positionGeneration.z += random2;
+                        var randomX = UnityEngine.Random.Range(-bucketHalfWidth, bucketHalfWidth); // Generate random particle position along the bucket front in X(Width) and Z (Donw/Up) axis 
+                        var randomZ = UnityEngine.Random.Range(-bucketHalfWidth, bucketHalfWidth);
+                        positionGeneration.x += randomX;
+                        positionGeneration.z += randomZ;
                         bucketAreasManager.emptyingParticlesGenerator.GenerateParticleAt(positionGeneration); // Generete particle  particle
                         ParticleLeftTheBucket(); // discount bucket
                     }

@@ -15,11 +15,11 @@ namespace VehicleDynamics
         public event Action OnTransfer;
         public event Action OnDifferential;
 
-        VehiclePhysics.VehicleBase v;
+        VehiclePhysics.VehicleBase _vehicleBase;
 
         public TransferController(Vehicle vehicle)
         {
-            v = vehicle.VehicleBase;
+            _vehicleBase = vehicle.VehicleBase;
         }
 
         public static TransferController CreateIfPickup(Vehicle vehicle)

@@ -93,34 +93,34 @@ namespace VehicleDynamics.ComponentBasedModel
 				return;
 			}
 
-			UnityEngine.Vector3 point = this._vehicleBase.wheelState[this._wheelIndexFront].hit.point;
-			UnityEngine.Vector3 point2 = this._vehicleBase.wheelState[this._wheelIndexRear].hit.point;
+			UnityEngine.Vector3 frontPoint = this._vehicleBase.wheelState[this._wheelIndexFront].hit.point;
+			UnityEngine.Vector3 rearPoint = this._vehicleBase.wheelState[this._wheelIndexRear].hit.point;
 
-			point = EdyCommonTools.MathUtility.ClosestPointOnPlane(this._vehicleBase.cachedTransform.position, this._vehicleBase.cachedTransform.right, point);
-			point2 = EdyCommonTools.MathUtility.ClosestPointOnPlane(this._vehicleBase.cachedTransform.position, this._vehicleBase.cachedTransform.right, point2);
-			this.Slope = 90f - UnityEngine.Vector3.Angle(point - point2, UnityEngine.Vector3.up);
-			this.Grade = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Tan(this.Slope * 0.017453292f) * 100f, -60f, 60f);
+			frontPoint = EdyCommonTools.MathUtility.ClosestPointOnPlane(this._vehicleBase.cachedTransform.position, this._vehicleBase.cachedTransform.right, frontPoint);
+			rearPoint = EdyCommonTools.MathUtility.ClosestPointOnPlane(this._vehicleBase.cachedTransform.position, this._vehicleBase.cachedTransform.right, rearPoint);
+			this.Slope = 90f - UnityEngine.Vector3.Angle(frontPoint - rearPoint, UnityEngine.Vector3.up);
+			this.Grade = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Tan(this.Slope * UnityEngine.Mathf.Deg2Rad) * 100f, -60f, 60f);
 		}
 
 		public float Rolling
 		{
 			get
 			{
-				float num = this._vehicleBase.transform.rotation.eulerAngles.z;
-				if (num > 180f)
+				float rolling = this._vehicleBase.transform.rotation.eulerAngles.z;
+				if (rolling > 180f)
 				{
-					num -= 360f;
+					rolling -= 360f;
 				}
 
-				float num2 = num;
-				if (num2 < 0f)
+				float absoluteRolling = rolling;
+				if (absoluteRolling < 0f)
 				{
-					num2 *= -1f;
+					absoluteRolling *= -1f;
 				}
 
-				if (num2 > this.MaxRolling)
+				if (absoluteRolling > this.MaxRolling)
 				{
-					this.MaxRolling = num2;
+					this.MaxRolling = absoluteRolling;
 				}
 
 				if (this.MaxRolling > 180f)
@@ -128,7 +128,7 @@ namespace VehicleDynamics.ComponentBasedModel
 					this.MaxRolling = 180f;
 				}
 
-				return -1f * num;
+				return -1f * rolling;
 			}
 		}
 
@@ -136,21 +136,21 @@ namespace VehicleDynamics.ComponentBasedModel
 		{
 			get
 			{
-				float num = this._vehicleBase.transform.rotation.eulerAngles.x;
-				if (num > 180f)
+				float pitching = this._vehicleBase.transform.rotation.eulerAngles.x;
+				if (pitching > 180f)
 				{
-					num -= 360f;
+					pitching -= 360f;
 				}
 
-				float num2 = num;
-				if (num2 < 0f)
+				float absolutePitching = pitching;
+				if (absolutePitching < 0f)
 				{
-					num2 *= -1f;
+					absolutePitching *= -1f;
 				}
 
-				if (num2 > this.MaxPitching)
+				if (absolutePitching > this.MaxPitching)
 				{
-					this.MaxPitching = num2;
+					this.MaxPitching = absolutePitching;
 				}
 
 				if (this.MaxPitching > 180f)
@@ -158,7 +158,7 @@ namespace VehicleDynamics.ComponentBasedModel
 					this.MaxPitching = 180f;
 				}
 
-				return -1f * num;
+				return -1f * pitching;
 			}
 		}
 

@@ -23,12 +23,12 @@ namespace VehicleDynamics.ComponentBasedModel
 		public override void InjectDependencies(IContainer container)
 		{
 			this._vehicle = container.GetVehicleComponent<VehicleDynamics.ComponentBasedModel.Vehicle>();
-			VehicleDynamics.Components.IWheelState[] array = this._vehicle.Wheels.WheelStates();
-			this.WheelsStateList = new OffroadController.OffroadWheelState[array.Length];
+			VehicleDynamics.Components.IWheelState[] wheelStates = this._vehicle.Wheels.WheelStates();
+			this.WheelsStateList = new OffroadController.OffroadWheelState[wheelStates.Length];
 			int i = 0;
 			while (i < this.WheelsStateList.Length)
 			{
-				this.WheelsStateList[i] = new OffroadController.OffroadWheelState(array[i].wheelColName);
+				this.WheelsStateList[i] = new OffroadController.OffroadWheelState(wheelStates[i].wheelColName);
 				i++;
 			}
 
@@ -60,10 +60,10 @@ namespace VehicleDynamics.ComponentBasedModel
 		private void CheckOffroad()
 		{
 			this._currentNumWheelsOffroad = 0;
-			VehicleDynamics.Components.IWheelState[] array = this._vehicle.Wheels.WheelStates();
-			for (int i = 0; i < array.Length; i++)
+			VehicleDynamics.Components.IWheelState[] wheelStates = this._vehicle.Wheels.WheelStates();
+			for (int i = 0; i < wheelStates.Length; i++)
 			{
-				VehicleDynamics.Components.IWheelState wheelState = array[i];
+				VehicleDynamics.Components.IWheelState wheelState = wheelStates[i];
 				if (wheelState.groundMaterial != null)
 				{
 					this.WheelsStateList[i].Allowed = false;
